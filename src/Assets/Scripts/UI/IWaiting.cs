@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class IWaiting : UserInterface
+{
+	protected override void OnStart()
+	{
+		base.OnStart();
+		SetActive(false);
+	}
+}
