@@ -244,7 +244,7 @@ public abstract class LevelBase : StateGraphMB
 	{
 		int idx = -1;
 		for(int i=0;i < m_lstInteractiveObjects.Count && idx==-1;i++){
-			if(m_lstInteractiveObjects[i]==go){
+			if(m_lstInteractiveObjects[i].MainObject==go){
 				idx = i;
 			}
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GamedevFramework.SoundSystem;
 using Random = UnityEngine.Random;
 
 public class Stage_Red_P4 : Stage_Red

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GamedevFramework.UI;
 
 public class Stage_Tarot : Stage
 {

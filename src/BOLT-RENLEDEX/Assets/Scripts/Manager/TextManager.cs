@@ -69,7 +69,7 @@ public class TextManager : Singleton<TextManager>
 		
 		if (strDictionnary == string.Empty)
 		{
-			List<FileDictionary> lstFile = ResManager.Instance.GetDictionnaries(strBase);
+			List<FileDictionary> lstFile = new List<FileDictionary>(ResManager.Instance.GetDictionnaries(strBase));
 			
 			foreach (FileDictionary iFile in lstFile)
 			{

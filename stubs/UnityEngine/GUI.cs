@@ -1,0 +1,156 @@
+// Stand-in for the Unity 4 engine (not Unity's code): the immediate-mode GUI. Nothing is drawn;
+// GUI.Button and GUI.Toggle answer true when the frame's click (the pointer released this frame)
+// falls inside their rect, seen through GUI.matrix and the open groups. One click answers one control.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout }
+
+	public class Event
+	{
+		public EventType type = EventType.Repaint;
+		public static Event current = new Event();
+	}
+
+	public class GUIStyleState
+	{
+		public Texture2D background;
+		public Color textColor = Color.black;
+	}
+
+	public class RectOffset
+	{
+		public int left, right, top, bottom;
+		public RectOffset() {}
+		public RectOffset(int l, int r, int t, int b) { left = l; right = r; top = t; bottom = b; }
+	}
+
+	public class GUIContent
+	{
+		public string text;
+		public Texture image;
+		public GUIContent() {}
+		public GUIContent(string strText) { text = strText; }
+		public static GUIContent none { get { return new GUIContent(); } }
+	}
+
+	public class GUIStyle
+	{
+		public GUIStyleState normal = new GUIStyleState();
+		public GUIStyleState onNormal = new GUIStyleState();
+		public RectOffset padding = new RectOffset();
+		public Font font;
+		public int fontSize;
+		public FontStyle fontStyle;
+		public TextAnchor alignment;
+		public bool wordWrap;
+		public bool richText;
+		public bool stretchWidth = true;
+		public float fixedWidth;
+		public Vector2 contentOffset;
+
+		public GUIStyle() {}
+		public GUIStyle(GUIStyle other)
+		{
+			normal = new GUIStyleState { background = other.normal.background, textColor = other.normal.textColor };
+			onNormal = new GUIStyleState { background = other.onNormal.background, textColor = other.onNormal.textColor };
+			padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
+			font = other.font;
+			fontSize = other.fontSize;
+			fontStyle = other.fontStyle;
+			alignment = other.alignment;
+			wordWrap = other.wordWrap;
+			richText = other.richText;
+			stretchWidth = other.stretchWidth;
+			fixedWidth = other.fixedWidth;
+			contentOffset = other.contentOffset;
+		}
+		public static GUIStyle none { get { return new GUIStyle(); } }
+		public float lineHeight { get { return fontSize > 0 ? fontSize * 1.2f : 16.0f; } }
+		// Fixed-width characters: half the font size each.
+		public float CalcHeight(GUIContent content, float width)
+		{
+			string text = content.text ?? string.Empty;
+			int perLine = System.Math.Max(1, (int)(width / (lineHeight / 2.4f)));
+			int lines = 0;
+			foreach (string line in text.Split('\n'))
+				lines += wordWrap ? System.Math.Max(1, (line.Length + perLine - 1) / perLine) : 1;
+			return lines * lineHeight + padding.top + padding.bottom;
+		}
+	}
+
+	public class GUISkin
+	{
+		public GUIStyle button = new GUIStyle();
+		public GUIStyle textArea = new GUIStyle();
+		public GUIStyle verticalScrollbar = new GUIStyle();
+		public GUIStyle verticalScrollbarThumb = new GUIStyle();
+	}
+
+	public class GUILayoutOption {}
+
+	public static class GUI
+	{
+		public static Color color = Color.white;
+		public static Matrix4x4 matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
+		public static GUISkin skin = new GUISkin();
+
+		private static readonly Stack<Vector2> s_Groups = new Stack<Vector2>();
+		private static bool s_bClick;
+
+		internal static void BeginFrame()
+		{
+			s_bClick = Input.GetMouseButtonUp(0);
+			s_Groups.Clear();
+			matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
+		}
+
+		// True once, for the first control whose rect holds this frame's click.
+		internal static bool Clicked(Rect rect)
+		{
+			if (!s_bClick)
+				return false;
+			Vector3 m = Input.mousePosition;
+			Vector2 p = matrix.InverseTransform(new Vector2(m.x, Screen.height - m.y));
+			foreach (Vector2 offset in s_Groups)
+				p = p - offset;
+			if (!rect.Contains(p))
+				return false;
+			s_bClick = false;
+			return true;
+		}
+
+		public static void BeginGroup(Rect rect) { s_Groups.Push(new Vector2(rect.x, rect.y)); }
+		public static void EndGroup() { if (s_Groups.Count > 0) s_Groups.Pop(); }
+		public static void Box(Rect rect, GUIContent content, GUIStyle style) {}
+		public static void DrawTexture(Rect rect, Texture tex) {}
+		public static void DrawTexture(Rect rect, Texture tex, ScaleMode mode) {}
+		public static void Label(Rect rect, string text, GUIStyle style) {}
+		public static void Label(Rect rect, GUIContent content, GUIStyle style) {}
+		public static bool Button(Rect rect, string text, GUIStyle style) { return Clicked(rect); }
+		public static bool Toggle(Rect rect, bool value, GUIContent content, GUIStyle style) { return Clicked(rect) ? !value : value; }
+		public static bool Toggle(Rect rect, bool value, string text, GUIStyle style) { return Clicked(rect) ? !value : value; }
+	}
+
+	// Layout rects are not worked out, so a layout button never answers.
+	public static class GUILayout
+	{
+		public static void BeginArea(Rect rect) {}
+		public static void EndArea() {}
+		public static void BeginHorizontal(params GUILayoutOption[] options) {}
+		public static void EndHorizontal() {}
+		public static void BeginVertical(params GUILayoutOption[] options) {}
+		public static void EndVertical() {}
+		public static Vector2 BeginScrollView(Vector2 pos, params GUILayoutOption[] options) { return pos; }
+		public static Vector2 BeginScrollView(Vector2 pos, GUIStyle h, GUIStyle v, params GUILayoutOption[] options) { return pos; }
+		public static void EndScrollView() {}
+		public static void Space(float f) {}
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) {}
+		public static void Label(GUIContent content, params GUILayoutOption[] options) {}
+		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return false; }
+		public static GUILayoutOption Width(float f) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float f) { return new GUILayoutOption(); }
+		public static GUILayoutOption ExpandWidth(bool b) { return new GUILayoutOption(); }
+	}
+}
