@@ -107,7 +107,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		private static string s_strRoot;
-		// The Resources folder: src/Assets/Resources above the working folder or the program's folder.
+		// Stand-in setting: the Resources folder, by default src/Assets/Resources above the working folder or the program's folder.
 		public static string Root
 		{
 			get
@@ -116,6 +116,7 @@ namespace UnityEngine
 					s_strRoot = Search(Directory.GetCurrentDirectory()) ?? Search(AppContext.BaseDirectory);
 				return s_strRoot;
 			}
+			set { s_strRoot = value; }
 		}
 		private static string Search(string dir)
 		{
