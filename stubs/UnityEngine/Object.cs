@@ -379,6 +379,9 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> s_lstRoots = new List<GameObject>();
 		internal static readonly List<Object> s_lstToDestroy = new List<Object>();
+		internal static readonly List<string> s_lstToLoad = new List<string>();
+		// Stand-in setting: what each scene holds, built when Application.LoadLevelAdditive loads it.
+		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 		public const float FRAME_TIME = 1.0f / 30.0f;
 
 		// Runs one frame: input edges, Start/Update of every enabled behaviour on an active object, OnGUI, then the deferred Destroy calls.
@@ -399,6 +402,9 @@ namespace UnityEngine
 				if (mb && mb.enabled && mb.gameObject.activeInHierarchy)
 					Send(mb, "Update");
 			}
+			foreach (GameObject root in s_lstRoots.ToArray())
+				foreach (Animation anim in root.transform.CollectInChildren<Animation>())
+					anim.Advance(true);
 			GUI.BeginFrame();
 			foreach (MonoBehaviour mb in Behaviours())
 				if (mb && mb.enabled && mb.gameObject.activeInHierarchy)
@@ -407,6 +413,15 @@ namespace UnityEngine
 				if (obj)
 					obj.OnDestroyObject();
 			s_lstToDestroy.Clear();
+			foreach (string strScene in s_lstToLoad.ToArray())
+			{
+				Action build;
+				if (Scenes.TryGetValue(strScene, out build))
+					build();
+				else
+					Debug.LogWarning("Scene " + strScene + " is not part of the project");
+			}
+			s_lstToLoad.Clear();
 		}
 
 		// Destroys every object and sets time and input back to zero (between two tests).
@@ -416,6 +431,8 @@ namespace UnityEngine
 				go.OnDestroyObject();
 			s_lstRoots.Clear();
 			s_lstToDestroy.Clear();
+			s_lstToLoad.Clear();
+			Scenes.Clear();
 			Time.time = 0.0f;
 			Input.SetMouse(Vector3.zero, false);
 			Input.NextFrame();
@@ -446,6 +463,14 @@ namespace UnityEngine
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 					f.SetValue(c, Activator.CreateInstance(t));
 			}
+		}
+
+		// The message to every behaviour of the object, as an animation event sends it.
+		internal static void SendMessage(GameObject go, string strMessage)
+		{
+			foreach (Component c in go.m_lstComponents.ToArray())
+				if (c is MonoBehaviour)
+					Send((MonoBehaviour)c, strMessage);
 		}
 
 		internal static void Send(MonoBehaviour mb, string strMessage)

@@ -52,7 +52,7 @@ namespace UnityEngine
 		public static float dpi = 0.0f;
 	}
 
-	public static class Application
+	public static partial class Application
 	{
 		// Stand-in settings: the platform (not Android unless set) and the save folder
 		// (RED_DATA_PATH when set, else Red under the user's local application data).
@@ -73,6 +73,16 @@ namespace UnityEngine
 				return s_strDataPath;
 			}
 			set { s_strDataPath = value; }
+		}
+	}
+
+	public static partial class Application
+	{
+		// Loads a scene at the end of the frame: the engine's scenes are not part of the project, so the
+		// host or test that needs one registers what it holds in Engine.Scenes.
+		public static void LoadLevelAdditive(string strName)
+		{
+			Engine.s_lstToLoad.Add(strName);
 		}
 	}
 

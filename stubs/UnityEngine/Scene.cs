@@ -143,11 +143,19 @@ namespace UnityEngine
 		public void Render() {}
 	}
 
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+	}
+
 	public class AnimationClip : Object
 	{
 		public float length;
+		internal readonly List<AnimationEvent> m_lstEvents = new List<AnimationEvent>();
 		public AnimationClip() {}
 		public AnimationClip(string strName, float fLength) { name = strName; length = fLength; }
+		public void AddEvent(AnimationEvent evt) { m_lstEvents.Add(evt); }
 	}
 
 	public class AnimationState
@@ -159,6 +167,7 @@ namespace UnityEngine
 		public int layer;
 		public float time;
 		public AnimationClip clip;
+		internal float m_fEventsAt = float.MaxValue;
 		public float normalizedTime
 		{
 			get { return clip.length > 0 ? time / clip.length : 1.0f; }
@@ -195,6 +204,7 @@ namespace UnityEngine
 			Advance();
 			s.enabled = true;
 			s.time = 0;
+			s.m_fEventsAt = -1.0f;
 			return true;
 		}
 		public bool Play(string strName, PlayMode mode)
@@ -215,21 +225,29 @@ namespace UnityEngine
 			Advance();
 			return s.enabled;
 		}
-		// Moves every playing state on by the time passed since it was last looked at.
-		private void Advance()
+		// Moves every playing state on by the time passed since it was last looked at; each frame
+		// (bEvents) sends the events of the clip that the state has passed since the last frame.
+		internal void Advance(bool bEvents = false)
 		{
 			float dt = Time.time - m_fLast;
 			m_fLast = Time.time;
 			bool bAny = false;
-			foreach (AnimationState s in m_lstStates)
+			foreach (AnimationState s in m_lstStates.ToArray())
 			{
-				if (!s.enabled)
+				if (s.enabled)
+				{
+					s.time = Mathf.Min(s.time + dt * s.speed, s.clip.length);
+					if (s.time >= s.clip.length)
+						s.enabled = false;
+					else
+						bAny = true;
+				}
+				if (!bEvents || s.m_fEventsAt >= s.time)
 					continue;
-				s.time += dt * s.speed;
-				if (s.time >= s.clip.length)
-					s.enabled = false;
-				else
-					bAny = true;
+				foreach (AnimationEvent evt in s.clip.m_lstEvents.ToArray())
+					if (evt.time > s.m_fEventsAt && evt.time <= s.time)
+						Engine.SendMessage(gameObject, evt.functionName);
+				s.m_fEventsAt = s.time;
 			}
 			if (!bAny && m_strQueued != null)
 			{

@@ -8,10 +8,12 @@ static class Game
 {
 	public static readonly string ResourcesRoot = Resources.Root;
 	
-	public static void Reset()
+	public static void Reset(bool bNewSaveFolder = true)
 	{
 		Engine.Reset();
 		Resources.Root = ResourcesRoot;
+		if (bNewSaveFolder)
+			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "red-save-" + Guid.NewGuid().ToString("N"));
 		foreach (Type t in typeof(ResManager).Assembly.GetTypes())
 			for (Type b = t.BaseType; b != null; b = b.BaseType)
 				if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>) && !b.ContainsGenericParameters)

@@ -107,7 +107,7 @@ public class MenuSession : StateGraph
 	
 	private void StateUnloadingUpdate()
 	{
-		if(Singleton<SceneManager>.Instance.IsSceneLoaded("ITitle"))
+		if(!Singleton<SceneManager>.Instance.IsSceneLoaded("ITitle"))
 			StopState();
 	}
 	

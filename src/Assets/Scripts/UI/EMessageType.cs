@@ -1,0 +1,6 @@
+// Les boutons d'un IMessage
+public enum EMessageType
+{
+	MESSAGE_OK,
+	MESSAGE_YESNO
+}
