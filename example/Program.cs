@@ -1,5 +1,5 @@
 // Starts the game as the engine would: the boot scene's objects, then one frame after another. It
-// taps the first slot of the title screen and runs until the game is loading its first stage.
+// taps the first slot of the title screen, then taps through the Intro's dialog on to the bridge.
 using System;
 using System.IO;
 using UnityEngine;
@@ -26,7 +26,26 @@ public static class Program
 		if (!Scenes.RunUntil(() => !ResManager.Instance.IsUnloaded("P1_Red")))
 			return Fail("the first stage did not start loading");
 		Step("the first stage (Intro, P1_Red) is loading");
+
+		// The Intro plays its dialog: a tap ends each line
+		if (!TapUntil(() => ResManager.Instance.IsLoaded("P1_Bridge") && GameObject.Find("/WBridge") != null && GameObject.Find("/WRed") == null))
+			return Fail("the Intro did not lead to the bridge");
+		Step("the Intro's dialog has ended: the bridge (P1_Bridge) is loading");
+		if (!TapUntil(() => SaveManager.Instance.GetSavedData(Stage_Bridge_P1.NAME) == 1))
+			return Fail("the bridge's first dialog did not end");
+		Step("on the bridge, its first dialog has ended (step " + SaveManager.Instance.GetSavedData(Stage_Bridge_P1.NAME) + ")");
 		return 0;
+	}
+
+	// Taps the middle of the screen every half second until the condition holds
+	private static bool TapUntil(Func<bool> condition)
+	{
+		for (int i = 0; i < 100 && !condition(); i++)
+		{
+			Scenes.Tap(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+			Scenes.RunUntil(condition, 15);
+		}
+		return condition();
 	}
 
 	private static void Step(string strText)

@@ -20,6 +20,12 @@ public static class Scenes
 		Engine.Scenes["IDialog"] = () => Dialog();
 		Engine.Scenes["IReward"] = () => Reward();
 		Engine.Scenes["LevelCommon"] = () => LevelCommon();
+		Engine.Scenes["WRed"] = () => Level("WRed", "Computer", "Proofs", "Exit", "Cases", "Books", "Stove", "Stairs");
+		Engine.Scenes["WRaoul"] = () => Level("WRaoul", "LaunchElectricBox", "MoveToBridge", "MoveToRaoul2", "Douille", "GasStation", "GunFamilly", "TheBest");
+		Engine.Scenes["ElectricBox"] = () => Level("ElectricBox", "CadenasInteraction", "InterrupteurInteraction", "cylinder", "warning", "logo", "schema")
+			.Add("CodeWin", "LightIcone", "PointLightIcone01", "PointLightIcone02", "PointLightIcone03", "PointLightIcone04", "ElectricBoxOpen", "ElectricBoxClose")
+			.Clips("EBoxCloseToOpen", "LightIcone_OffToOn").Minigame<MGElectricBoxCadenas>("Cadenas").Minigame<MGElectricBoxInterrupteur>("Interrupteur");
+		Engine.Scenes["WBridge"] = () => Level("WBridge", "Robert", "MoveToRaoul", "MoveToBridge2", "Blood", "Papernews", "Trash", "Clim", "MoveToCarlos").Add("Echelle_Up", "Echelle_Down");
 		GameObject load = new GameObject("HLoad");
 		load.AddComponent<UserInterface>();
 		Wire(load.transform);
@@ -87,6 +93,59 @@ public static class Scenes
 			state.clip.AddEvent(new AnimationEvent { time = state.clip.length, functionName = "OnAnimEnd" });
 		Wire(root.transform);
 		return reward;
+	}
+
+	// A level: its Level with the level camera, the camera that shows it rendered in a texture, and
+	// its clickable objects in the order the stages index them
+	public static Level Level(string strRoot, params string[] aClickable)
+	{
+		GameObject root = new GameObject(strRoot);
+		root.AddComponent<Animation>();
+		Level level = root.AddComponent<Level>();
+		level.usrCamera = Child(root, "Camera").AddComponent<Camera>();
+		level.usrTargetCamera1 = Child(root, "Target").transform;
+		GameObject cam = Child(root, "CameraLevel");
+		cam.AddComponent<Camera>();
+		level.m_cameraLevel = cam.AddComponent<CameraLevel>();
+		level.m_cameraLevel.mMaterial = new Material();
+		foreach (string strName in aClickable)
+			Button(Child(root, strName));
+		root.AddComponent<HUD>();
+		return level;
+	}
+
+	// Animation clips on the level root
+	public static Level Clips(this Level level, params string[] aClips)
+	{
+		Clips(level.gameObject, aClips);
+		return level;
+	}
+
+	// A minigame of the level, with its own camera; it has no part of its own to set unless the test gives them
+	public static Level Minigame<T>(this Level level, string strName) where T : Minigame
+	{
+		GameObject go = Child(level.gameObject, strName);
+		T mg = go.AddComponent<T>();
+		mg.usrCamera = Child(go, strName + "Camera").AddComponent<Camera>();
+		level.miniGames = Append(level.miniGames, mg);
+		level.mgCameras = Append(level.mgCameras, mg.usrCamera);
+		return level;
+	}
+
+	private static T[] Append<T>(T[] array, T item)
+	{
+		T[] result = new T[array.Length + 1];
+		array.CopyTo(result, 0);
+		result[array.Length] = item;
+		return result;
+	}
+
+	// Plain objects under the level that the stages find by name
+	public static Level Add(this Level level, params string[] aNames)
+	{
+		foreach (string strName in aNames)
+			Child(level.gameObject, strName);
+		return level;
 	}
 
 	// What every level loads with it: the common success animation of the minigames

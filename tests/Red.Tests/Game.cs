@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Reflection;
+using Xunit;
 using UnityEngine;
 
 // What every test starts from: a new engine, no singleton left from another test, the game's own data
@@ -18,6 +20,88 @@ static class Game
 			for (Type b = t.BaseType; b != null; b = b.BaseType)
 				if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>) && !b.ContainsGenericParameters)
 					b.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+	}
+	
+	// The place of a stage in GameSession's sorted list, which is what the save keeps
+	public static int StageIndex(string strStage)
+	{
+		SortedDictionary<string, Type> stages = (SortedDictionary<string, Type>)typeof(GameSession).GetField("m_lstStage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(new GameSession());
+		return new List<string>(stages.Keys).IndexOf(strStage);
+	}
+	
+	// The game started as a player does: slot 0 holds these saved values and the stage, the title's first slot is tapped,
+	// then frames run until the stage plays (its level is up and the loading screen gone)
+	public static Level Play(string strStage, params (string, int)[] aSaved)
+	{
+		SaveManager.Instance.Load(0);
+		SaveManager.Instance.SaveData(GameSession.SAVED_STAGE_KEY, StageIndex(strStage));
+		foreach ((string strKey, int iValue) in aSaved)
+			SaveManager.Instance.SaveData(strKey, iValue);
+		Scenes.Boot();
+		Assert.True(Scenes.RunUntil(() => GameObject.Find("/ITitle") != null && GameObject.Find("/ITitle").GetComponent<ITitle>().IsWaiting()));
+		Scenes.Tap(GameObject.Find("/ITitle").GetComponent<ITitle>().btSlot0.transform.position);
+		Assert.True(Scenes.RunUntil(() => CurrentLevel() != null && CurrentLevel().GetStage() != null && GameObject.Find("HLoad") == null, 1200), "the stage " + strStage + " did not start");
+		return CurrentLevel();
+	}
+	
+	// The level whose stage runs now
+	public static Level CurrentLevel()
+	{
+		foreach (Level level in LevelsInScene())
+			if (level.GetStage() != null && !level.GetStage().IsUnloaded())
+				return level;
+		return null;
+	}
+	
+	private static IEnumerable<Level> LevelsInScene()
+	{
+		foreach (string strRoot in Engine.Scenes.Keys)
+		{
+			GameObject root = GameObject.Find("/" + strRoot);
+			if (root != null && root.GetComponent<Level>() != null)
+				yield return root.GetComponent<Level>();
+		}
+	}
+	
+	// A tap on the level's object of that name, once the line on screen can be ended (after half a second)
+	public static void Tap(string strObject)
+	{
+		Tap(CurrentLevel().transform.Find(strObject).position);
+	}
+	
+	// A tap where there is nothing, as the player does to end a dialog line
+	public static void TapScreen()
+	{
+		Tap(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+	}
+	
+	public static void Tap(Vector3 position)
+	{
+		Scenes.RunUntil(() => false, 20);
+		Scenes.Tap(position);
+		Engine.RunFrame();
+	}
+	
+	// Every text that the screens show now
+	public static List<string> Texts()
+	{
+		List<string> lst = new List<string>();
+		foreach (string strRoot in new[] { "IDialog" })
+		{
+			GameObject root = GameObject.Find("/" + strRoot);
+			if (root != null)
+				foreach (CCText txt in root.transform.GetComponentsInChildren<CCText>())
+					if (txt.Text != string.Empty)
+						lst.Add(txt.Text);
+		}
+		return lst;
+	}
+	
+	// The line of the in-game dialog bar
+	public static string Bar()
+	{
+		GameObject root = GameObject.Find("/IDialog");
+		return root != null && root.GetComponent<IDialog>().HDialog.activeInHierarchy ? root.GetComponent<IDialog>().HDialogText.Text : null;
 	}
 	
 	// Runs the ResManager's updates until the bundle is loaded

@@ -37,6 +37,18 @@ public class StateGraphTests
 	}
 	
 	[Fact]
+	public void AChangeMadeByTheEndOfTheOldStateWinsOverTheOneUnderWay()
+	{
+		Graph g = new Graph();
+		State redirect = new State(g, "R", null, null, () => g.Go(g.A));
+		g.Go(redirect);
+		g.Go(g.B);
+		Assert.Equal(new[] { "A.begin" }, g.log);
+		g.Update();
+		Assert.Equal("A.update", g.log[1]);
+	}
+	
+	[Fact]
 	public void StopStateEndsTheCurrentStateAndLeavesTheGraphStopped()
 	{
 		Graph g = new Graph();

@@ -13,7 +13,7 @@ public class UserInterface : StateGraphMB
 	{
 		SIntro = new StateMB(this, "Intro", StateIntroBegin, StateIntroUpdate, null);
 		SWait = new StateMB(this, "Wait", null, OnWaitUpdate, null);
-		SExtro = new StateMB(this, "Extro", null, StateExtroUpdate, StateExtroEnd);
+		SExtro = new StateMB(this, "Extro", null, StateExtroUpdate, null);
 	}
 	
 	public void Play()
@@ -61,10 +61,6 @@ public class UserInterface : StateGraphMB
 	private void StateExtroUpdate()
 	{
 		StopState();
-	}
-	
-	private void StateExtroEnd()
-	{
 		SetActive(false);
 	}
 }

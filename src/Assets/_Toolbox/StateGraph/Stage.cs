@@ -371,7 +371,7 @@ public class Stage : StateGraph
 	{
 		m_Level.Play(m_playIntroLevel);
 		
-		if( m_playIntroLevel ) m_playIntroLevel = false; else OnLevelBegin();
+		if( m_playIntroLevel && m_Level.introAnimation != null ) m_playIntroLevel = false; else { m_playIntroLevel = false; OnLevelBegin(); }
 		
 		Notepad notepad = (m_Level.gameObject.GetComponent(typeof(Notepad)) as Notepad);
 		if (notepad != null)

@@ -58,12 +58,17 @@ public class StateP : State
 // Machine à états : un seul état courant, arrêtée avant le premier état et après StopState
 public class StateGraph
 {
-	// Termine l'état courant puis entre dans le nouveau ; m_StateBegin est l'état qui commence pendant le End de l'ancien
+	// Termine l'état courant puis entre dans le nouveau ; m_StateBegin est l'état qui commence pendant le End de l'ancien.
+	// Si ce End change lui-même d'état, c'est ce changement qui l'emporte
 	protected void ChangeState(State state)
 	{
+		State old = m_State;
 		m_StateBegin = state;
+		m_State = null;
+		if (old != null)
+			old.End();
 		if (m_State != null)
-			m_State.End();
+			return;
 		m_State = state;
 		m_State.Begin();
 	}

@@ -26,10 +26,15 @@ public class StateMBP : StateMB
 // Machine à états portée par un GameObject : Start appelle OnStart, Update l'état courant puis OnUpdate
 public class StateGraphMB : MonoBehaviour
 {
+	// Si le End de l'état courant change lui-même d'état, c'est ce changement qui l'emporte
 	protected void ChangeState(StateMB state)
 	{
+		StateMB old = m_State;
+		m_State = null;
+		if (old != null)
+			old.End();
 		if (m_State != null)
-			m_State.End();
+			return;
 		m_State = state;
 		m_State.Begin();
 	}
