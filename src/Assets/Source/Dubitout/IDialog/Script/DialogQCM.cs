@@ -101,7 +101,7 @@ public class DialogQCM : DialogStep
 				dialogUI.HideQcm ();
 
 				DialogTXT choice = choices [selected + 1];
-				mDialog.AddFail (choice.failValue);
+				mDialog.AddFail (m_bPlayAnswer ? 0 : choice.failValue);
 
 				if (m_bPlayAnswer)
 				{
