@@ -20,18 +20,59 @@ public static class Scenes
 		Engine.Scenes["IDialog"] = () => Dialog();
 		Engine.Scenes["IReward"] = () => Reward();
 		Engine.Scenes["LevelCommon"] = () => LevelCommon();
-		Engine.Scenes["WRed"] = () => Level("WRed", "Computer", "Proofs", "Exit", "Cases", "Books", "Stove", "Stairs");
-		Engine.Scenes["WRaoul"] = () => Level("WRaoul", "LaunchElectricBox", "MoveToBridge", "MoveToRaoul2", "Douille", "GasStation", "GunFamilly", "TheBest");
-		Engine.Scenes["ElectricBox"] = () => Level("ElectricBox", "CadenasInteraction", "InterrupteurInteraction", "cylinder", "warning", "logo", "schema")
-			.Add("CodeWin", "LightIcone", "PointLightIcone01", "PointLightIcone02", "PointLightIcone03", "PointLightIcone04", "ElectricBoxOpen", "ElectricBoxClose")
-			.Clips("EBoxCloseToOpen", "LightIcone_OffToOn").Minigame<MGElectricBoxCadenas>("Cadenas").Minigame<MGElectricBoxInterrupteur>("Interrupteur");
-		Engine.Scenes["WBridge"] = () => Level("WBridge", "Robert", "MoveToRaoul", "MoveToBridge2", "Blood", "Papernews", "Trash", "Clim", "MoveToCarlos").Add("Echelle_Up", "Echelle_Down");
+		Levels();
 		GameObject load = new GameObject("HLoad");
 		load.AddComponent<UserInterface>();
 		Wire(load.transform);
 		GameObject boot = new GameObject("Red");
 		boot.AddComponent<Red>();
 		return boot;
+	}
+
+	// The level scenes: clickable objects in the order the stages index them, then what the stages find by
+	// name, their animation clips, editable objects and minigames. A minigame whose puzzle is not what runs
+	// here is an IsGoodAnimatedMinigame with no part (won as soon as it is played), or a plain Minigame
+	// where the stage only looks at it (left by a tap).
+	private static void Levels()
+	{
+		Engine.Scenes["WRed"] = () => Level("WRed", "Computer", "Proofs", "Exit", "Cases", "Books", "Stove", "Stairs");
+		Engine.Scenes["WBridge"] = () => Level("WBridge", "Robert", "MoveToRaoul", "MoveToBridge2", "Blood", "Papernews", "Trash", "Clim", "MoveToCarlos").Add("Echelle_Up", "Echelle_Down");
+		Engine.Scenes["WBridge2"] = () => Level("WBridge2", "MoveToBridge", "LaunchVigirama", "Ladder", "TrashFabric", "TrashRoom", "Bell").Clips("Echelle_On");
+		Engine.Scenes["WRaoul"] = () => Level("WRaoul", "LaunchElectricBox", "MoveToBridge", "MoveToRaoul2", "Douille", "GasStation", "GunFamilly", "TheBest");
+		Engine.Scenes["ElectricBox"] = () => Level("ElectricBox", "CadenasInteraction", "InterrupteurInteraction", "cylinder", "warning", "logo", "schema")
+			.Add("CodeWin", "LightIcone", "PointLightIcone01", "PointLightIcone02", "PointLightIcone03", "PointLightIcone04", "ElectricBoxOpen", "ElectricBoxClose")
+			.Clips("EBoxCloseToOpen", "LightIcone_OffToOn").Minigame<MGElectricBoxCadenas>("Cadenas").Minigame<MGElectricBoxInterrupteur>("Interrupteur");
+		Engine.Scenes["MGVigirama"] = () => Level("MGVigirama", "Eject", "OpenCamera", "Minigame").Clips("Cassette_Out", "Camera_Open", "Reward").Minigame<IsGoodAnimatedMinigame>("MG2");
+		Engine.Scenes["WEd"] = () => Level("WEd", "Light", "Stand", "TheresaPicture", "EdPicture", "Clock", "MoveToEd2", "Exit").Add("LampeInter", "lensflare", "Raylight", "RaylightAVp", "MSk");
+		Engine.Scenes["MGClock"] = () => Level("MGClock", "UpDoor", "Hour", "Key", "DownDoor", "Engrenage1", "Engrenage2", "Engrenage3", "Engrenage4", "Bird")
+			.Add("Cle", "Engrenage1small_Anim", "Engrenage2Small_Anim", "Engrenage3Small_Anim", "Engrenage4Small_Anim").Clips("Hublot_Open", "Bird_Open", "Porte_Open")
+			.Minigame<MGClockEngrenage>("Engrenage1").Minigame<MGClockEngrenage>("Engrenage2").Minigame<MGClockEngrenage>("Engrenage3").Minigame<MGClockEngrenage>("Engrenage4").Minigame<IsGoodAnimatedMinigame>("Bird");
+		Engine.Scenes["WEd2"] = () => Level("WEd2", "ThreatLetter", "Phone", "Earring", "Theresa", "PizzaBox", "Safe", "CarlosLetter", "Window", "Drawer", "Suitcase", "MoveToEd");
+		Engine.Scenes["MGEddyChest"] = () =>
+		{
+			Level level = Level("MGEddyChest", "Molette11", "MoletteX7", "MoletteX5", "MoletteSound", "Paper1", "Paper2", "Paper3", "Paper4", "Paper5", "Paper6", "Paper7", "CarteInteractive")
+				.Add("LightBlueWin01", "LightBlueWin02", "LightBlueWin03", "LightBlueWin04", "Carte").Clips("Door_CloseToOpen")
+				.Minigame<IsGoodAnimatedMinigame>("ED_Molette11").Minigame<IsGoodAnimatedMinigame>("ED_MoletteX7").Minigame<IsGoodAnimatedMinigame>("ED_MoletteX5").Minigame<IsGoodAnimatedMinigame>("ED_MoletteSound").Minigame<IsGoodAnimatedMinigame>("CarteHD");
+			for (int i = 1; i <= 7; i++)
+				level.Minigame<Minigame>("Paper" + i + "HD");
+		};
+		Engine.Scenes["MGTheresaDesk"] = () => Level("MGTheresaDesk", "Cadran", "Article", "BlocNote").Minigame<IsGoodAnimatedMinigame>("MGCadran").Minigame<Minigame>("MGArticle").Minigame<Minigame>("MGBlocNote");
+		Engine.Scenes["MGSuitcase"] = () => Level("MGSuitcase", "Box", "Cadenas", "Stickers", "Stole").Add("SCase_Boite", "Scase_Chiffon").Clips("SuitCase_On").Minigame<IsGoodAnimatedMinigame>("MGWheel").Minigame<Minigame>("FindCode");
+		Engine.Scenes["WSonia"] = () => Level("WSonia", "sortie", "ventilo", "digicode", "issueSecrete", "vue", "coiffeuse", "sonia", "teinture", "trappe", "armoire", "canape", "TV").Add("WSonia_Bouteille").Clips("Trappe_Open").Editable(1);
+		Engine.Scenes["MGDigiCode"] = () => Level("MGDigiCode", "Keypad").Minigame<IsGoodAnimatedMinigame>("MGCodeGame");
+		Engine.Scenes["MGSoniaCell"] = () => Level("MGSoniaCell", "Phone", "Picross").Add("PicrossResult").Minigame<IsGoodAnimatedMinigame>("MGSoniaPicross").Minigame<IsGoodAnimatedMinigame>("MGSoniaPhone");
+		Engine.Scenes["WRaoul2"] = () => Level("WRaoul2", "Can", "Ringo", "WC", "Exit", "Reflex", "Hook", "Subway", "Manhole", "Boiler").Editable(1);
+		Engine.Scenes["MGRingoToilet"] = () => Level("MGRingoToilet", "Valve", "Machine", "Top", "Flush").Editable(4).Clips("Chain_On").Minigame<IsGoodAnimatedMinigame>("MGValve").Minigame<IsGoodAnimatedMinigame>("MGBoitier").Minigame<IsGoodAnimatedMinigame>("MGToilet");
+		Engine.Scenes["MGRingoCamera"] = () => Level("MGRingoCamera", "Photo", "Circuit", "Skip").Add("LightGreen", "LightRed").Renderers("LightGreen", "LightRed")
+			.Clips("Photo1_Out", "Photo2_Out", "Photo3_Out", "Photo4_Out", "Photo1_Skip", "Photo2_Skip", "Photo3_Skip", "Photo4_Skip").Minigame<IsGoodAnimatedMinigame>("MGCircuit");
+		Engine.Scenes["WCarlos"] = () => Level("WCarlos", "Books", "Kitchen", "Mask", "Chest", "Carlos", "Tv", "Paint", "Warning", "Exit", "Tarot").Editable(1);
+		Engine.Scenes["MGCarlosSafe"] = () => Level("MGCarlosSafe", "Digicode", "Picture", "Safe").Add("DoorOpen", "DoorClose").Renderers("DoorOpen", "DoorClose")
+			.Minigame<IsGoodAnimatedMinigame>("MGDigit").Minigame<Minigame>("MGTableau").Minigame<IsGoodAnimatedMinigame>("Bigun");
+		Engine.Scenes["MGTarot"] = () => Level("MGTarot");
+		Engine.Scenes["MGCarlosAlarm"] = () => Level("MGCarlosAlarm", "MG").Editable(3).Minigame<IsGoodAnimatedMinigame>("MG1");
+		Engine.Scenes["MGCarlosCards"] = () => Level("MGCarlosCards", "Boitier", "Group01", "Group02", "Group03", "Group04", "BoitierOpen").Editable(4)
+			.Minigame<IsGoodAnimatedMinigame>("MGBoitier").Minigame<IsGoodAnimatedMinigame>("PoupeeBigReward").Minigame<Minigame>("CardsGroups_01").Minigame<Minigame>("CardsGroups_02").Minigame<Minigame>("CardsGroups_03").Minigame<Minigame>("CardsGroups_04");
+		Engine.Scenes["Credits"] = () => Level("Credits");
 	}
 
 	public static ITitle Title()
@@ -63,15 +104,18 @@ public static class Scenes
 			Child(pnj, PORTRAITS[i] + "_Dummy");
 			ui.arrayPnj[i] = pnj;
 		}
-		ui.qcmQuestion = Text(Child(root, "qcmQuestion")).transform.parent.gameObject;
+		// the question panel, hidden until a question is asked
+		ui.qcm = Child(root, "qcm");
+		ui.qcmQuestion = Text(Child(ui.qcm, "qcmQuestion")).transform.parent.gameObject;
 		ui.qcmChoices = new GameObject[4];
 		for (i = 0; i < 4; i++)
 		{
-			GameObject choice = Text(Child(root, "qcmChoice" + i)).transform.parent.gameObject;
+			GameObject choice = Text(Child(ui.qcm, "qcmChoice" + i)).transform.parent.gameObject;
 			Button(choice);
 			Child(choice, "Bar").AddComponent<Renderer>();
 			ui.qcmChoices[i] = choice;
 		}
+		ui.qcm.SetActive(false);
 		ui.Fade = Child(root, "Fade");
 		Clips(ui.Fade, "FadeLevel_Intro", "FadeLevel_Extro");
 		ui.HDialog = Child(root, "HDialog");
@@ -111,6 +155,29 @@ public static class Scenes
 		foreach (string strName in aClickable)
 			Button(Child(root, strName));
 		root.AddComponent<HUD>();
+		Notepad notepad = root.AddComponent<Notepad>();
+		notepad.buttonStyle = new[] { new GUIStyle(), new GUIStyle(), new GUIStyle() };
+		notepad.withNewButtonStyle = new[] { new GUIStyle(), new GUIStyle(), new GUIStyle() };
+		notepad.buttonSizes = new Rect[3];
+		Blank(notepad);
+		Blank(root.GetComponent<HUD>());
+		return level;
+	}
+
+	// Objects the stage shows or hides by index (SetEditableObjectVisible)
+	public static Level Editable(this Level level, int iCount)
+	{
+		level.aEditableObject = new GameObject[iCount];
+		for (int i = 0; i < iCount; i++)
+			level.aEditableObject[i] = Child(level.gameObject, "Editable" + i);
+		return level;
+	}
+
+	// A renderer on each of these objects
+	public static Level Renderers(this Level level, params string[] aNames)
+	{
+		foreach (string strName in aNames)
+			level.transform.Find(strName).gameObject.AddComponent<Renderer>();
 		return level;
 	}
 
@@ -138,6 +205,14 @@ public static class Scenes
 		array.CopyTo(result, 0);
 		result[array.Length] = item;
 		return result;
+	}
+
+	// A blank picture in each picture field of the component (its art is not part of the project)
+	public static void Blank(Component c)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			if (typeof(Texture).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null)
+				f.SetValue(c, new Texture2D(1, 1));
 	}
 
 	// Plain objects under the level that the stages find by name

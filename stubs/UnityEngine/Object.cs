@@ -266,6 +266,11 @@ namespace UnityEngine
 
 		internal void Activate()
 		{
+			if (Engine.s_lstDeferred != null)
+			{
+				Engine.s_lstDeferred.Add(this);
+				return;
+			}
 			if (!m_bAwoken)
 			{
 				m_bAwoken = true;
@@ -414,14 +419,30 @@ namespace UnityEngine
 					obj.OnDestroyObject();
 			s_lstToDestroy.Clear();
 			foreach (string strScene in s_lstToLoad.ToArray())
-			{
-				Action build;
-				if (Scenes.TryGetValue(strScene, out build))
-					build();
-				else
-					Debug.LogWarning("Scene " + strScene + " is not part of the project");
-			}
+				LoadScene(strScene);
 			s_lstToLoad.Clear();
+		}
+
+		// As in Unity, the behaviours of a loaded scene wake up once the whole scene is there.
+		internal static List<MonoBehaviour> s_lstDeferred;
+		private static void LoadScene(string strScene)
+		{
+			Action build;
+			if (!Scenes.TryGetValue(strScene, out build))
+			{
+				Debug.LogWarning("Scene " + strScene + " is not part of the project");
+				return;
+			}
+			s_lstDeferred = new List<MonoBehaviour>();
+			try { build(); }
+			finally
+			{
+				List<MonoBehaviour> lst = s_lstDeferred;
+				s_lstDeferred = null;
+				foreach (MonoBehaviour mb in lst)
+					if (mb && mb.gameObject.activeInHierarchy)
+						mb.Activate();
+			}
 		}
 
 		// Destroys every object and sets time and input back to zero (between two tests).

@@ -63,10 +63,19 @@ static class Game
 		}
 	}
 	
-	// A tap on the level's object of that name, once the line on screen can be ended (after half a second)
+	// A tap on the level's object of that name, once the level plays again (no dialog, no minigame: the
+	// level is not rendered in a texture) and the object is shown
 	public static void Tap(string strObject)
 	{
-		Tap(CurrentLevel().transform.Find(strObject).position);
+		Transform obj = CurrentLevel().transform.Find(strObject);
+		Assert.True(Scenes.RunUntil(() => !CurrentLevel().m_cameraLevel.camera.enabled && Bar() == null && obj.gameObject.activeInHierarchy, 300), strObject + " cannot be tapped");
+		Tap(obj.position);
+	}
+	
+	// A tap on the HUD, at a point of its GUI (y down)
+	public static void TapHUD(float x, float y)
+	{
+		Tap(new Vector3(x, Screen.height - y, 0));
 	}
 	
 	// A tap where there is nothing, as the player does to end a dialog line
@@ -80,6 +89,43 @@ static class Game
 		Scenes.RunUntil(() => false, 20);
 		Scenes.Tap(position);
 		Engine.RunFrame();
+	}
+	
+	// Frames until the stage's level plays after a change of stage, with iStage saved for it (but the credits)
+	public static bool Reached(string strStage)
+	{
+		return Scenes.RunUntil(() => CurrentLevel() != null && CurrentLevel().GetStage().GetType() == StageType(strStage) && GameObject.Find("HLoad") == null
+			&& (strStage == Stage_Credits_P4.NAME || SaveManager.Instance.GetSavedData(GameSession.SAVED_STAGE_KEY) == StageIndex(strStage)), 1200);
+	}
+	
+	private static Type StageType(string strStage)
+	{
+		SortedDictionary<string, Type> stages = (SortedDictionary<string, Type>)typeof(GameSession).GetField("m_lstStage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(new GameSession());
+		return stages[strStage];
+	}
+	
+	// Taps the screen until the in-game bar or the dialog screen shows this line
+	public static void WaitFor(string strLine)
+	{
+		Assert.True(Scenes.RunUntil(() => Bar() == strLine || Texts().Contains(strLine), 300), "never shown: " + strLine);
+	}
+	
+	// Ends the line on screen, once it is shown
+	public static void Read(string strLine)
+	{
+		WaitFor(strLine);
+		TapScreen();
+	}
+	
+	// Reads the question of a QCM, taps answer i, then reads that answer
+	public static void Answer(string strQuestion, int iAnswer)
+	{
+		Read(strQuestion);
+		IDialog ui = GameObject.Find("/IDialog").GetComponent<IDialog>();
+		Assert.True(Scenes.RunUntil(() => ui.qcm.activeSelf && ui.qcmChoices[iAnswer].activeSelf), "no answers shown");
+		string strAnswer = ui.qcmChoices[iAnswer].transform.Find("TXT").GetComponent<CCText>().Text;
+		Tap(ui.qcmChoices[iAnswer].transform.position);
+		Read(strAnswer);
 	}
 	
 	// Every text that the screens show now

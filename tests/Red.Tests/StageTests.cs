@@ -19,11 +19,11 @@ public class StageTests
 	[Fact]
 	public void ATapOnTheBridgeOpensTheObjectsInGameDialogWhileTheLevelIsPaused()
 	{
-		Game.Play(Stage_Bridge_P1.NAME, (Stage_Bridge_P1.NAME, 2));
+		Level level = Game.Play(Stage_Bridge_P1.NAME, (Stage_Bridge_P1.NAME, 2));
 		Game.Tap("Trash");
 		Assert.Equal("Only old newspapers in this bin.", Game.Bar());
 		// the level is paused: this tap ends the line but does not reach the air conditioner
-		Game.Tap("Clim");
+		Game.Tap(level.transform.Find("Clim").position);
 		Assert.Null(Game.Bar());
 		Game.Tap("Clim");
 		Assert.Equal("The air conditioner rattles. Nothing is hidden in it.", Game.Bar());

@@ -109,7 +109,7 @@ public class Stage_SoniaCell : Stage
             case "MGSoniaPicross":
                 m_picrossResult.SetActive(true);
                 m_Level.SetInteractiveObjectActive(1, false);
-                Singleton<SaveManager>.Instance.SaveData(NAME,1);
+                Singleton<SaveManager>.Instance.SaveData(NAME,Mathf.Max(1,Singleton<SaveManager>.Instance.GetSavedData(NAME)));
                 m_Level.Play( false );
                 break;
             case "MGSoniaPhone":

@@ -69,13 +69,13 @@ public class Stage_Carlos_P4 : Stage
 				LaunchDialogInGame( "sceCarlosNoPanic" );
 				m_bChestInterroged = true;
 			}
-			else if( m_bCardsOk )
+			else if( m_bCardsOk && !m_bCardsInterroged )
 			{
 				LaunchDialogInGame( "mgdPhotoVaudouEd" );
 				m_bCardsInterroged = true;
 			}
 		}
-		else if( m_bCardsOk )
+		else if( m_bCardsOk && !m_bCardsInterroged )
 		{
 			LaunchDialogInGame( "mgdPhotoVaudouEd" );
 			m_bCardsInterroged = true;

@@ -371,7 +371,7 @@ public class Stage : StateGraph
 	{
 		m_Level.Play(m_playIntroLevel);
 		
-		if( m_playIntroLevel && m_Level.introAnimation != null ) m_playIntroLevel = false; else { m_playIntroLevel = false; OnLevelBegin(); }
+		if( m_playIntroLevel ) { m_playIntroLevel = false; if( m_Level.introAnimation == null ) WaitAndDo(0.0f, OnLevelBegin); } else OnLevelBegin();
 		
 		Notepad notepad = (m_Level.gameObject.GetComponent(typeof(Notepad)) as Notepad);
 		if (notepad != null)
