@@ -35,7 +35,12 @@ public static class Scenes
 	// where the stage only looks at it (left by a tap).
 	private static void Levels()
 	{
-		Engine.Scenes["WRed"] = () => Level("WRed", "Computer", "Proofs", "Exit", "Cases", "Books", "Stove", "Stairs");
+		Engine.Scenes["WRed"] = () =>
+		{
+			Bilan bilan = Level("WRed", "Computer", "Proofs", "Exit", "Cases", "Books", "Stove", "Stairs").gameObject.AddComponent<Bilan>();
+			Blank(bilan);
+			bilan.enabled = false;
+		};
 		Engine.Scenes["WBridge"] = () => Level("WBridge", "Robert", "MoveToRaoul", "MoveToBridge2", "Blood", "Papernews", "Trash", "Clim", "MoveToCarlos").Add("Echelle_Up", "Echelle_Down");
 		Engine.Scenes["WBridge2"] = () => Level("WBridge2", "MoveToBridge", "LaunchVigirama", "Ladder", "TrashFabric", "TrashRoom", "Bell").Clips("Echelle_On");
 		Engine.Scenes["WRaoul"] = () => Level("WRaoul", "LaunchElectricBox", "MoveToBridge", "MoveToRaoul2", "Douille", "GasStation", "GunFamilly", "TheBest");
@@ -116,6 +121,34 @@ public static class Scenes
 			ui.qcmChoices[i] = choice;
 		}
 		ui.qcm.SetActive(false);
+		// the carousel: three items on three places, a touch zone on each and one zone to swipe
+		ui.carousel = Child(root, "carousel");
+		ui.carouselQuestion = Text(Child(ui.carousel, "carouselQuestion")).transform.parent.gameObject;
+		ui.carouselSwipeZones = Button(Child(ui.carousel, "carouselSwipe"));
+		ui.carouselTouchZones = new Collider[3];
+		ui.carouselDummies = new GameObject[3];
+		ui.carouselItems = new GameObject[3];
+		for (i = 0; i < 3; i++)
+		{
+			ui.carouselTouchZones[i] = Button(Child(ui.carousel, "carouselTouch" + i));
+			ui.carouselDummies[i] = Child(ui.carousel, "carouselDummy" + i);
+			ui.carouselItems[i] = Child(ui.carousel, "carouselItem" + i);
+			ui.carouselItems[i].AddComponent<Renderer>();
+		}
+		ui.carousel.SetActive(false);
+		// the identikit: four parts, a zone on each to change it, and the button that validates
+		ui.identikit = Child(root, "identikit");
+		ui.identikitQuestion = Text(Child(ui.identikit, "identikitQuestion")).transform.parent.gameObject;
+		ui.identikitValid = Button(Child(ui.identikit, "identikitValid"));
+		ui.identikitSwipeZones = new Collider[4];
+		ui.identikitParts = new GameObject[4];
+		for (i = 0; i < 4; i++)
+		{
+			ui.identikitSwipeZones[i] = Button(Child(ui.identikit, "identikitSwipe" + i));
+			ui.identikitParts[i] = Child(ui.identikit, "identikitPart" + i);
+			ui.identikitParts[i].AddComponent<Renderer>();
+		}
+		ui.identikit.SetActive(false);
 		ui.Fade = Child(root, "Fade");
 		Clips(ui.Fade, "FadeLevel_Intro", "FadeLevel_Extro");
 		ui.HDialog = Child(root, "HDialog");

@@ -42,7 +42,12 @@ public abstract class ResBundle : StateGraph {
         if (!LoadNext())
             StopState();
     }
+    // Called once when the bundle is unloaded
+    protected virtual void OnUnload() {
+    }
     private void StateUnloadingUpdate() {
+        if (!m_bWaitDispose)
+            OnUnload();
         m_dicXML.Clear();
         m_dicDictionnaries.Clear();
         m_dicTextures.Clear();
@@ -133,8 +138,10 @@ public class ResBundleFile : ResBundle {
     }
 }
 
-// Resources registered one by one by their Resources path, loaded on Load()
+// Resources registered one by one by their Resources path, loaded on Load(); its cutscenes are
+// registered with CutsceneManager while it is loaded
 public class ResBundleUser : ResBundle {
+    private List<string> m_lstCutscenes = new List<string>();
     private List<string> m_lstTextures = new List<string>();
     private List<string> m_lstSounds = new List<string>();
     private List<string> m_lstItems = new List<string>();
@@ -150,6 +157,9 @@ public class ResBundleUser : ResBundle {
     }
     public void AddItem(string strPath) {
         m_lstItems.Add(strPath);
+    }
+    public void AddCutscene(string strName) {
+        m_lstCutscenes.Add(strName);
     }
     public void Load() {
         ChangeState(Loading);
@@ -170,6 +180,12 @@ public class ResBundleUser : ResBundle {
             if (item != null)
                 m_dicItems[item.name] = item;
         }
+        foreach (string strName in m_lstCutscenes)
+            CutsceneManager.Instance.Load(strName);
         return false;
+    }
+    protected override void OnUnload() {
+        foreach (string strName in m_lstCutscenes)
+            CutsceneManager.Instance.Unload(strName);
     }
 }

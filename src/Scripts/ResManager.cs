@@ -155,6 +155,12 @@ public class ResManager : Singleton<ResManager> {
     }
     // Add cutscene to User bundle
     public void AddCutsceneToBundles(string strPath, string strBundle) {
+        foreach (ResBundle myBundle in m_lstBundles) {
+            if (myBundle.GetType() == typeof(ResBundleUser) && myBundle.Name == strBundle) {
+                ((ResBundleUser)myBundle).AddCutscene(strPath);
+                return;
+            }
+        }
     }
     // Load bundle
     public void LoadBundle(string strBundle) {

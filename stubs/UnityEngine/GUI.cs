@@ -99,8 +99,12 @@ namespace UnityEngine
 		private static readonly Stack<Vector2> s_Groups = new Stack<Vector2>();
 		private static bool s_bClick;
 
+		// Stand-in: the buttons drawn in the last frame, each with its text and its rect on the screen (y down)
+		public static readonly List<KeyValuePair<string, Rect>> Buttons = new List<KeyValuePair<string, Rect>>();
+
 		internal static void BeginFrame()
 		{
+			Buttons.Clear();
 			s_bClick = Input.GetMouseButtonUp(0);
 			s_Groups.Clear();
 			matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
@@ -128,7 +132,14 @@ namespace UnityEngine
 		public static void DrawTexture(Rect rect, Texture tex, ScaleMode mode) {}
 		public static void Label(Rect rect, string text, GUIStyle style) {}
 		public static void Label(Rect rect, GUIContent content, GUIStyle style) {}
-		public static bool Button(Rect rect, string text, GUIStyle style) { return Clicked(rect); }
+		public static bool Button(Rect rect, string text, GUIStyle style)
+		{
+			Vector2 origin = new Vector2(rect.x, rect.y);
+			foreach (Vector2 offset in s_Groups)
+				origin = origin + offset;
+			Buttons.Add(new KeyValuePair<string, Rect>(text, new Rect(matrix.m_Pos.x + origin.x * matrix.m_Scale.x, matrix.m_Pos.y + origin.y * matrix.m_Scale.y, rect.width * matrix.m_Scale.x, rect.height * matrix.m_Scale.y)));
+			return Clicked(rect);
+		}
 		public static bool Toggle(Rect rect, bool value, GUIContent content, GUIStyle style) { return Clicked(rect) ? !value : value; }
 		public static bool Toggle(Rect rect, bool value, string text, GUIStyle style) { return Clicked(rect) ? !value : value; }
 	}

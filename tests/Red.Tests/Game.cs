@@ -72,6 +72,13 @@ static class Game
 		Tap(obj.position);
 	}
 	
+	// A tap on the GUI button with that text
+	public static void TapButton(string strText)
+	{
+		Rect r = GUI.Buttons.Find(b => b.Key == strText).Value;
+		TapHUD(r.x + r.width / 2, r.y + r.height / 2);
+	}
+	
 	// A tap on the HUD, at a point of its GUI (y down)
 	public static void TapHUD(float x, float y)
 	{
@@ -155,6 +162,20 @@ static class Game
 	{
 		for (int i = 0; i < 20 && !ResManager.Instance.IsLoaded(strName); i++)
 			ResManager.Instance.Update();
+	}
+	
+	// A copy of the game's data that the test may change, used from now on
+	public static string CopyResources()
+	{
+		string root = Path.Combine(Path.GetTempPath(), "red-res-" + Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(ResourcesRoot, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(root, Path.GetRelativePath(ResourcesRoot, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		Resources.Root = root;
+		return root;
 	}
 	
 	// A Resources folder of the test's own, with the given files

@@ -174,11 +174,14 @@ public class RedStageTests
 	[Fact]
 	public void ClosingTheCaseWithARightAssessmentLeadsToTheCredits()
 	{
-		Game.Play(Stage_Red_P4.NAME);
+		Level level = Game.Play(Stage_Red_P4.NAME);
 		Game.Read("The case is nearly closed. Time for my report.");
 		Game.Tap("Cases");
 		Game.Answer("Am I ready to close the case?", 0);
 		Game.Answer("Who killed Ed?", 0);
+		Assert.True(Scenes.RunUntil(() => level.GetComponent<Bilan>().enabled));
+		Scenes.RunUntil(() => false, 70);
+		Game.TapScreen();
 		Game.Read("Case closed: Theresa and Carlos are under arrest.");
 		Game.Read("The radio tells the city about the arrest.");
 		Game.Read("Another case closed. Until the next one.");

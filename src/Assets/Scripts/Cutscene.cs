@@ -27,24 +27,24 @@ public class Cutscene : MonoBehaviour
 		return m_bLoaded;
 	}
 	
-	// Joue toutes les animations de la scène ; bIntro si c'est la cinématique d'introduction
+	// Joue la première animation de la racine ; bIntro si c'est la cinématique d'introduction
 	public void Play(bool bIntro)
 	{
 		m_bIntro = bIntro;
 		m_bPlaying = true;
 		m_bStopped = false;
-		foreach (Animation anim in GetComponentsInChildren<Animation>())
-			foreach (AnimationState state in anim)
-				anim.Play(state.name);
+		if (animation != null)
+			foreach (AnimationState state in animation)
+			{
+				animation.Play(state.name);
+				break;
+			}
 	}
 	
 	public bool IsFinished()
 	{
-		if (m_bPlaying)
+		if (m_bPlaying && (animation == null || !animation.isPlaying))
 		{
-			foreach (Animation anim in GetComponentsInChildren<Animation>())
-				if (anim.isPlaying)
-					return false;
 			m_bPlaying = false;
 			m_bStopped = true;
 		}
@@ -68,8 +68,8 @@ public class Cutscene : MonoBehaviour
 	
 	public void Stop(bool bExtro)
 	{
-		foreach (Animation anim in GetComponentsInChildren<Animation>())
-			anim.Stop();
+		if (animation != null)
+			animation.Stop();
 		m_bPlaying = false;
 		m_bStopped = true;
 	}

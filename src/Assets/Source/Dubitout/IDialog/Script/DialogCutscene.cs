@@ -18,6 +18,7 @@ public class DialogCutscene : DialogStep
         {
             iNext = 1;
         }
+        ResManager.Instance.AddCutsceneToBundles(m_strCutscene, mDialog.Name);
     }
 
     public override void Play(CallBackCutscene cb)
