@@ -10,9 +10,18 @@ static class Game
 {
 	public static readonly string ResourcesRoot = Resources.Root;
 	
+	private static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
+	
+	// What the test's own scene of that name holds, in place of the example's
+	public static void Scene(string strName, Action build)
+	{
+		s_Scenes[strName] = build;
+	}
+	
 	public static void Reset(bool bNewSaveFolder = true)
 	{
 		Engine.Reset();
+		s_Scenes.Clear();
 		Resources.Root = ResourcesRoot;
 		if (bNewSaveFolder)
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "red-save-" + Guid.NewGuid().ToString("N"));
@@ -38,6 +47,8 @@ static class Game
 		foreach ((string strKey, int iValue) in aSaved)
 			SaveManager.Instance.SaveData(strKey, iValue);
 		Scenes.Boot();
+		foreach (KeyValuePair<string, Action> scene in s_Scenes)
+			Engine.Scenes[scene.Key] = scene.Value;
 		Assert.True(Scenes.RunUntil(() => GameObject.Find("/ITitle") != null && GameObject.Find("/ITitle").GetComponent<ITitle>().IsWaiting()));
 		Scenes.Tap(GameObject.Find("/ITitle").GetComponent<ITitle>().btSlot0.transform.position);
 		Assert.True(Scenes.RunUntil(() => CurrentLevel() != null && CurrentLevel().GetStage() != null && GameObject.Find("HLoad") == null, 1200), "the stage " + strStage + " did not start");
@@ -99,10 +110,10 @@ static class Game
 	}
 	
 	// Frames until the stage's level plays after a change of stage, with iStage saved for it (but the credits)
-	public static bool Reached(string strStage)
+	public static bool Reached(string strStage, int iMaxFrames = 1200)
 	{
 		return Scenes.RunUntil(() => CurrentLevel() != null && CurrentLevel().GetStage().GetType() == StageType(strStage) && GameObject.Find("HLoad") == null
-			&& (strStage == Stage_Credits_P4.NAME || SaveManager.Instance.GetSavedData(GameSession.SAVED_STAGE_KEY) == StageIndex(strStage)), 1200);
+			&& (strStage == Stage_Credits_P4.NAME || SaveManager.Instance.GetSavedData(GameSession.SAVED_STAGE_KEY) == StageIndex(strStage)), iMaxFrames);
 	}
 	
 	private static Type StageType(string strStage)

@@ -49,7 +49,7 @@ public class CircleTurnManager : AIsGoodManager {
 
 	protected virtual bool IsRotationGood() {
 		float alpha = gameObject.transform.rotation.eulerAngles.z;
-		return Mathf.Abs(alpha - goodRotation) < accuracy || Mathf.Abs(alpha - 360 - goodRotation) < accuracy;
+		return Mathf.Abs(alpha - goodRotation) < accuracy || Mathf.Abs(alpha - 360 - goodRotation) < accuracy || Mathf.Abs(alpha + 360 - goodRotation) < accuracy;
 	}
 
 	protected virtual void CheckIsGood() {

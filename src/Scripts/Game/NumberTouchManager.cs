@@ -10,8 +10,8 @@ public class NumberTouchManager : AIsGoodManager {
 
 	// Use this for initialization
 	void Start () {
-		m_bIsGood = false;
 		iTouch = 0;
+		m_bIsGood = (answer == iTouch);
 	}
 
 	public override bool IsGood() {

@@ -27,6 +27,7 @@ public class StreamingSwipeListeMinigame : AnimatedMinigame {
 	public override void Play() {
 		base.Play();
 		_currentChoice = 0;
+		m_bTouchActive = true;
 		texs = new Texture[items.Length];
 		ApplyCurrentChoice();
 	}
@@ -35,7 +36,7 @@ public class StreamingSwipeListeMinigame : AnimatedMinigame {
 		while (id < 0) {
 			id += nbTexture;
 		}
-		for (; id > nbTexture; id -= nbTexture) {
+		for (; id >= nbTexture; id -= nbTexture) {
 		}
 		return "Textures/" + texturePrefix + id;
 	}

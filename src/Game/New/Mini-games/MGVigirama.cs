@@ -276,6 +276,7 @@ public class MGVigirama : AnimatedMinigame
 	/// </summary>
 	public void StartGame()
 	{
+		if(m_iCurrentID > m_iTotalID) m_iCurrentID = 1;
 		ResetPuzzle();
 		InitializePuzzle();       
 	}
@@ -314,7 +315,7 @@ public class MGVigirama : AnimatedMinigame
 		case "Yellow":
 			return new Color(245/255.0f,208/255.0f,40/255.0f,1);
 		case "Cyan":
-			return new Color(240/255.0f,74/255.0f,2/255.0f);
+			return new Color(0.0f,1.0f,1.0f,1);
 		case "Green":
 			return new Color(46/255.0f,231/255.0f,70/255.0f,1);
 		case "White":
@@ -401,6 +402,7 @@ public class MGVigirama : AnimatedMinigame
 
 		if(m_bWin)
 		{
+			m_bMouseDown = false;
 			ResetPuzzle();
 			m_iCurrentID++;
 			AddSignal("level"+m_iCurrentID);
