@@ -39,6 +39,10 @@ public static class Scenes
 		{
 			Bilan bilan = Level("WRed", "Computer", "Proofs", "Exit", "Cases", "Books", "Stove", "Stairs").gameObject.AddComponent<Bilan>();
 			Blank(bilan);
+			// one part of two questions
+			bilan.partLength = new[] { 2 };
+			bilan.partRect = new Rect[1];
+			bilan.partTextureRect = new Rect[1];
 			bilan.enabled = false;
 		};
 		Engine.Scenes["WBridge"] = () => Level("WBridge", "Robert", "MoveToRaoul", "MoveToBridge2", "Blood", "Papernews", "Trash", "Clim", "MoveToCarlos").Add("Echelle_Up", "Echelle_Down");
@@ -77,7 +81,13 @@ public static class Scenes
 		Engine.Scenes["MGCarlosAlarm"] = () => Level("MGCarlosAlarm", "MG").Editable(3).Minigame<IsGoodAnimatedMinigame>("MG1");
 		Engine.Scenes["MGCarlosCards"] = () => Level("MGCarlosCards", "Boitier", "Group01", "Group02", "Group03", "Group04", "BoitierOpen").Editable(4)
 			.Minigame<IsGoodAnimatedMinigame>("MGBoitier").Minigame<IsGoodAnimatedMinigame>("PoupeeBigReward").Minigame<Minigame>("CardsGroups_01").Minigame<Minigame>("CardsGroups_02").Minigame<Minigame>("CardsGroups_03").Minigame<Minigame>("CardsGroups_04");
-		Engine.Scenes["Credits"] = () => Level("Credits");
+		Engine.Scenes["Credits"] = () =>
+		{
+			Level level = Level("Credits");
+			Credits credits = level.gameObject.AddComponent<Credits>();
+			credits.res = Resources.Load("P4_Credits/Standard/Credits") as TextAsset;
+			credits.mLevel = level;
+		};
 	}
 
 	public static ITitle Title()
@@ -192,6 +202,7 @@ public static class Scenes
 		notepad.buttonStyle = new[] { new GUIStyle(), new GUIStyle(), new GUIStyle() };
 		notepad.withNewButtonStyle = new[] { new GUIStyle(), new GUIStyle(), new GUIStyle() };
 		notepad.buttonSizes = new Rect[3];
+		notepad.analyseButtonRect = new Rect(900, 600, 200, 60);
 		Blank(notepad);
 		Blank(root.GetComponent<HUD>());
 		return level;

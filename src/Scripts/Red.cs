@@ -18,6 +18,10 @@ public class Red : MonoBehaviour
 	{
 		Singleton<LoadingManager>.Instance.Load();
 		Singleton<PopupManager>.Instance.Load();
+		Texture2D texBlack = new Texture2D(1, 1);
+		texBlack.SetPixel(0, 0, Color.black);
+		texBlack.Apply();
+		Singleton<FadeManager>.Instance.Initialize(texBlack);
 		// Les polices et les textes du chapitre
 		gameObject.AddComponent<Managers>();
 		LaunchMenu();
@@ -59,6 +63,7 @@ public class Red : MonoBehaviour
 		if (m_GameSession != null)
 			m_GameSession.OnGUI();
 		Singleton<PopupManager>.Instance.OnGUI();
+		Singleton<FadeManager>.Instance.OnGUI();
 	}
 	
 	private void LaunchMenu()

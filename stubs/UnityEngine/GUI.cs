@@ -99,12 +99,23 @@ namespace UnityEngine
 		private static readonly Stack<Vector2> s_Groups = new Stack<Vector2>();
 		private static bool s_bClick;
 
-		// Stand-in: the buttons drawn in the last frame, each with its text and its rect on the screen (y down)
+		// Stand-in: the buttons drawn in the last frame, each with its text and its rect on the screen (y down),
+		// and every text drawn (a picture without text by the picture's name)
 		public static readonly List<KeyValuePair<string, Rect>> Buttons = new List<KeyValuePair<string, Rect>>();
+		public static readonly List<string> Texts = new List<string>();
+
+		internal static void Drawn(string text, Texture image = null)
+		{
+			if (!string.IsNullOrEmpty(text))
+				Texts.Add(text);
+			else if (image != null)
+				Texts.Add(image.name);
+		}
 
 		internal static void BeginFrame()
 		{
 			Buttons.Clear();
+			Texts.Clear();
 			s_bClick = Input.GetMouseButtonUp(0);
 			s_Groups.Clear();
 			matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
@@ -130,17 +141,18 @@ namespace UnityEngine
 		public static void Box(Rect rect, GUIContent content, GUIStyle style) {}
 		public static void DrawTexture(Rect rect, Texture tex) {}
 		public static void DrawTexture(Rect rect, Texture tex, ScaleMode mode) {}
-		public static void Label(Rect rect, string text, GUIStyle style) {}
-		public static void Label(Rect rect, GUIContent content, GUIStyle style) {}
+		public static void Label(Rect rect, string text, GUIStyle style) { Drawn(text); }
+		public static void Label(Rect rect, GUIContent content, GUIStyle style) { Drawn(content.text, content.image); }
 		public static bool Button(Rect rect, string text, GUIStyle style)
 		{
+			Drawn(text);
 			Vector2 origin = new Vector2(rect.x, rect.y);
 			foreach (Vector2 offset in s_Groups)
 				origin = origin + offset;
 			Buttons.Add(new KeyValuePair<string, Rect>(text, new Rect(matrix.m_Pos.x + origin.x * matrix.m_Scale.x, matrix.m_Pos.y + origin.y * matrix.m_Scale.y, rect.width * matrix.m_Scale.x, rect.height * matrix.m_Scale.y)));
 			return Clicked(rect);
 		}
-		public static bool Toggle(Rect rect, bool value, GUIContent content, GUIStyle style) { return Clicked(rect) ? !value : value; }
+		public static bool Toggle(Rect rect, bool value, GUIContent content, GUIStyle style) { Drawn(content.text); return Clicked(rect) ? !value : value; }
 		public static bool Toggle(Rect rect, bool value, string text, GUIStyle style) { return Clicked(rect) ? !value : value; }
 	}
 
@@ -157,9 +169,9 @@ namespace UnityEngine
 		public static Vector2 BeginScrollView(Vector2 pos, GUIStyle h, GUIStyle v, params GUILayoutOption[] options) { return pos; }
 		public static void EndScrollView() {}
 		public static void Space(float f) {}
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) {}
-		public static void Label(GUIContent content, params GUILayoutOption[] options) {}
-		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return false; }
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Drawn(text); }
+		public static void Label(GUIContent content, params GUILayoutOption[] options) { GUI.Drawn(content.text, content.image); }
+		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Drawn(content.text); return false; }
 		public static GUILayoutOption Width(float f) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float f) { return new GUILayoutOption(); }
 		public static GUILayoutOption ExpandWidth(bool b) { return new GUILayoutOption(); }

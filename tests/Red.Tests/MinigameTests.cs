@@ -202,12 +202,13 @@ public class MinigameTests
 		return a;
 	}
 	
-	[Fact]
-	public void CarlosCardsTakeTheTwoDigitsOfEachRiddle()
+	// Carlos's box of cards: two digits, the valid button, the riddles and their rewards
+	static MGCarlosCards s_Cards;
+	static void CarlosCards()
 	{
-		MGCarlosCards mg = null;
 		Game.Scene("MGCarlosCards", () =>
 		{
+			MGCarlosCards mg;
 			Level level = Scenes.Level("MGCarlosCards", "Boitier", "Group01", "Group02", "Group03", "Group04", "BoitierOpen").Editable(4);
 			mg = Minigame<MGCarlosCards>(level, "MGBoitier");
 			Scenes.Clips(mg.gameObject, "MGBoitier_Ok", "MGBoitier_NOk");
@@ -224,8 +225,16 @@ public class MinigameTests
 			mg.outActiveRewards = Parts(mg, "OutActive", 7);
 			mg.outDisactiveRewards = Parts(mg, "OutInactive", 7);
 			Scenes.Minigame<IsGoodAnimatedMinigame>(level, "PoupeeBigReward");
+			s_Cards = mg;
 		});
+	}
+	
+	[Fact]
+	public void CarlosCardsTakeTheTwoDigitsOfEachRiddle()
+	{
+		CarlosCards();
 		Level lvl = Game.Play(Stage_CarlosCards.NAME);
+		MGCarlosCards mg = s_Cards;
 		Game.Read("A box of cards with a code lock.");
 		Game.Tap("Boitier");
 		Game.Read("Answer each riddle with two digits.");
@@ -243,6 +252,19 @@ public class MinigameTests
 				Game.Read("Riddle " + (r + 1) + " solved.");
 		}
 		Assert.True(Scenes.RunUntil(() => lvl.transform.Find("BoitierOpen").gameObject.activeSelf, 300), "the box did not open");
+	}
+	
+	[Fact]
+	public void TheHelpOfTheRiddleUnderWayShowsInTheHUD()
+	{
+		CarlosCards();
+		Game.Play(Stage_CarlosCards.NAME);
+		Game.Read("A box of cards with a code lock.");
+		Game.Tap("Boitier");
+		Game.Read("Answer each riddle with two digits.");
+		Game.TapHUD(212, 40);
+		Game.TapButton("1");
+		Assert.Contains("The number of cards in a pack, halved and less one.", GUI.Texts);
 	}
 	
 	// ---- Code entries: buttons that each add their value

@@ -55,6 +55,7 @@ public class Credits : MonoBehaviour
 
 	void Stop()
 	{
+		enabled = false;
 		mLevel.GetStage().Stop();
 	}
 
