@@ -22,6 +22,8 @@ static class Game
 	{
 		Engine.Reset();
 		s_Scenes.Clear();
+		Application.platform = RuntimePlatform.LinuxPlayer;
+		IABAndroid.AnswerPaid(false);
 		Resources.Root = ResourcesRoot;
 		if (bNewSaveFolder)
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "red-save-" + Guid.NewGuid().ToString("N"));
