@@ -114,4 +114,23 @@ public class StateGraphTests
 		g.Pause(false);
 		Assert.Equal(new[] { "p.beginPause", "onUpdate", "p.gui", "p.endPause" }, g.log);
 	}
+	
+	[Fact]
+	public void AStageActionFiresOnceItsTimeHasPassed()
+	{
+		Engine.Reset();
+		int iCalls = 0;
+		StageAction action = new StageAction(0.1f, () => iCalls++);
+		Engine.RunFrame();
+		action.Update();
+		Assert.Equal(0, iCalls);
+		Assert.False(action.IsStopped());
+		for (int i = 0; i < 5; i++)
+		{
+			Engine.RunFrame();
+			action.Update();
+		}
+		Assert.Equal(1, iCalls);
+		Assert.True(action.IsStopped());
+	}
 }
