@@ -98,9 +98,10 @@ public class StateGraph
 			m_State.Update();
 	}
 	
+	// En pause, seul un état qui le demande garde son GUI
 	public virtual void OnGUI()
 	{
-		if (m_State != null && m_bPause == false)
+		if (m_State != null && (m_bPause == false || m_State.GUIInPause()))
 			m_State.GUI();
 	}
 	

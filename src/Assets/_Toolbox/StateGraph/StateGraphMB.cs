@@ -23,38 +23,35 @@ public class StateMBP : StateMB
 	}
 }
 
-// Machine à états portée par un GameObject : Start appelle OnStart, Update l'état courant puis OnUpdate
+// Machine à états portée par un GameObject : Start appelle OnStart, Update l'état courant puis OnUpdate.
+// Les règles sont celles de StateGraph, qui la fait tourner
 public class StateGraphMB : MonoBehaviour
 {
-	// Si le End de l'état courant change lui-même d'état, c'est ce changement qui l'emporte
+	private class Graph : StateGraph
+	{
+		public void Change(State state) { ChangeState(state); }
+		public void Stop() { StopState(); }
+		public State Current { get { return m_State; } }
+	}
+	
 	protected void ChangeState(StateMB state)
 	{
-		StateMB old = m_State;
-		m_State = null;
-		if (old != null)
-			old.End();
-		if (m_State != null)
-			return;
-		m_State = state;
-		m_State.Begin();
+		m_Graph.Change(state);
 	}
 	
 	protected StateMB GetState()
 	{
-		return m_State;
+		return (StateMB)m_Graph.Current;
 	}
 	
 	protected void StopState()
 	{
-		StateMB state = m_State;
-		m_State = null;
-		if (state != null)
-			state.End();
+		m_Graph.Stop();
 	}
 	
 	public bool IsStopped()
 	{
-		return m_State == null;
+		return m_Graph.IsStopped();
 	}
 	
 	private void Start()
@@ -64,8 +61,7 @@ public class StateGraphMB : MonoBehaviour
 	
 	private void Update()
 	{
-		if (m_State != null && m_bPause == false)
-			m_State.Update();
+		m_Graph.Update();
 		OnUpdate();
 	}
 	
@@ -74,21 +70,12 @@ public class StateGraphMB : MonoBehaviour
 	
 	public virtual void OnGUI()
 	{
-		if (m_State != null && (m_bPause == false || m_State.GUIInPause()))
-			m_State.GUI();
+		m_Graph.OnGUI();
 	}
 	
 	public virtual void Pause(bool bPause)
 	{
-		if (m_bPause == bPause)
-			return;
-		m_bPause = bPause;
-		if (m_State == null)
-			return;
-		if (bPause)
-			m_State.BeginPause();
-		else
-			m_State.EndPause();
+		m_Graph.Pause(bPause);
 	}
 	
 	// Pause douce : la machine ne se met plus à jour mais garde son état
@@ -97,6 +84,5 @@ public class StateGraphMB : MonoBehaviour
 		Pause(true);
 	}
 	
-	protected StateMB m_State = null;
-	private bool m_bPause = false;
+	private readonly Graph m_Graph = new Graph();
 }
