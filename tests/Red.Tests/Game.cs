@@ -33,11 +33,16 @@ static class Game
 					b.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 	}
 	
+	// GameSession's stages, by the key that the save keeps the index of
+	private static SortedDictionary<string, Type> Stages()
+	{
+		return (SortedDictionary<string, Type>)typeof(GameSession).GetField("m_lstStage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(new GameSession());
+	}
+	
 	// The place of a stage in GameSession's sorted list, which is what the save keeps
 	public static int StageIndex(string strStage)
 	{
-		SortedDictionary<string, Type> stages = (SortedDictionary<string, Type>)typeof(GameSession).GetField("m_lstStage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(new GameSession());
-		return new List<string>(stages.Keys).IndexOf(strStage);
+		return new List<string>(Stages().Keys).IndexOf(strStage);
 	}
 	
 	// The game started as a player does: slot 0 holds these saved values and the stage, the title's first slot is tapped,
@@ -120,8 +125,7 @@ static class Game
 	
 	private static Type StageType(string strStage)
 	{
-		SortedDictionary<string, Type> stages = (SortedDictionary<string, Type>)typeof(GameSession).GetField("m_lstStage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(new GameSession());
-		return stages[strStage];
+		return Stages()[strStage];
 	}
 	
 	// Taps the screen until the in-game bar or the dialog screen shows this line
