@@ -74,7 +74,7 @@ public static class Scenes
 		Engine.Scenes["MGRingoToilet"] = () => Level("MGRingoToilet", "Valve", "Machine", "Top", "Flush").Editable(4).Clips("Chain_On").Minigame<IsGoodAnimatedMinigame>("MGValve").Minigame<IsGoodAnimatedMinigame>("MGBoitier").Minigame<IsGoodAnimatedMinigame>("MGToilet");
 		Engine.Scenes["MGRingoCamera"] = () => Level("MGRingoCamera", "Photo", "Circuit", "Skip").Add("LightGreen", "LightRed").Renderers("LightGreen", "LightRed")
 			.Clips("Photo1_Out", "Photo2_Out", "Photo3_Out", "Photo4_Out", "Photo1_Skip", "Photo2_Skip", "Photo3_Skip", "Photo4_Skip").Minigame<IsGoodAnimatedMinigame>("MGCircuit");
-		Engine.Scenes["WCarlos"] = () => Level("WCarlos", "Books", "Kitchen", "Mask", "Chest", "Carlos", "Tv", "Paint", "Warning", "Exit", "Tarot").Editable(1);
+		Engine.Scenes["WCarlos"] = () => Level("WCarlos", "Books", "Kitchen", "Mask", "Carlos", "Warning", "Tv", "Paint", "Chest", "Exit", "Tarot").Editable(1);
 		Engine.Scenes["MGCarlosSafe"] = () => Level("MGCarlosSafe", "Digicode", "Picture", "Safe").Add("DoorOpen", "DoorClose").Renderers("DoorOpen", "DoorClose")
 			.Minigame<IsGoodAnimatedMinigame>("MGDigit").Minigame<Minigame>("MGTableau").Minigame<IsGoodAnimatedMinigame>("Bigun");
 		Engine.Scenes["MGTarot"] = () => Level("MGTarot");
@@ -119,7 +119,7 @@ public static class Scenes
 			Child(pnj, PORTRAITS[i] + "_Dummy");
 			ui.arrayPnj[i] = pnj;
 		}
-		// the question panel, hidden until a question is asked
+		// the question panel and its answer places, hidden until a question is asked
 		ui.qcm = Child(root, "qcm");
 		ui.qcmQuestion = Text(Child(ui.qcm, "qcmQuestion")).transform.parent.gameObject;
 		ui.qcmChoices = new GameObject[4];
@@ -128,6 +128,7 @@ public static class Scenes
 			GameObject choice = Text(Child(ui.qcm, "qcmChoice" + i)).transform.parent.gameObject;
 			Button(choice);
 			Child(choice, "Bar").AddComponent<Renderer>();
+			choice.SetActive(false);
 			ui.qcmChoices[i] = choice;
 		}
 		ui.qcm.SetActive(false);
@@ -201,8 +202,14 @@ public static class Scenes
 		Notepad notepad = root.AddComponent<Notepad>();
 		notepad.buttonStyle = new[] { new GUIStyle(), new GUIStyle(), new GUIStyle() };
 		notepad.withNewButtonStyle = new[] { new GUIStyle(), new GUIStyle(), new GUIStyle() };
-		notepad.buttonSizes = new Rect[3];
-		notepad.analyseButtonRect = new Rect(900, 600, 200, 60);
+		// the three tabs side by side above the list, which is left of the entry shown
+		notepad.buttonSizes = new[] { new Rect(140, 100, 200, 50), new Rect(350, 100, 200, 50), new Rect(560, 100, 200, 50) };
+		notepad.contentRect = new Rect(140, 160, 1000, 480);
+		notepad.leftContentRect = new Rect(0, 0, 400, 480);
+		notepad.leftContentScrollWidth = 20;
+		notepad.leftContentGap = 10;
+		notepad.rightContentRect = new Rect(420, 0, 580, 480);
+		notepad.analyseButtonRect = new Rect(300, 400, 200, 60);
 		Blank(notepad);
 		Blank(root.GetComponent<HUD>());
 		return level;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity 4 engine (not Unity's code): the immediate-mode GUI. Nothing is drawn;
 // GUI.Button and GUI.Toggle answer true when the frame's click (the pointer released this frame)
 // falls inside their rect, seen through GUI.matrix and the open groups. One click answers one control.
+// GUILayout works out the rects of its controls, simply, and then draws them as GUI does.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -88,7 +89,11 @@ namespace UnityEngine
 		public GUIStyle verticalScrollbarThumb = new GUIStyle();
 	}
 
-	public class GUILayoutOption {}
+	// A fixed width or height of a layout control (below zero: none)
+	public class GUILayoutOption
+	{
+		internal float width = -1, height = -1;
+	}
 
 	public static class GUI
 	{
@@ -118,6 +123,7 @@ namespace UnityEngine
 			Texts.Clear();
 			s_bClick = Input.GetMouseButtonUp(0);
 			s_Groups.Clear();
+			GUILayout.s_Layout.Clear();
 			matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
 		}
 
@@ -136,6 +142,18 @@ namespace UnityEngine
 			return true;
 		}
 
+		// A button or a toggle drawn: its text, and its rect on the screen in Buttons unless it has no size
+		private static void Listed(Rect rect, string text)
+		{
+			Drawn(text);
+			if (rect.width <= 0 || rect.height <= 0)
+				return;
+			Vector2 origin = new Vector2(rect.x, rect.y);
+			foreach (Vector2 offset in s_Groups)
+				origin = origin + offset;
+			Buttons.Add(new KeyValuePair<string, Rect>(text, new Rect(matrix.m_Pos.x + origin.x * matrix.m_Scale.x, matrix.m_Pos.y + origin.y * matrix.m_Scale.y, rect.width * matrix.m_Scale.x, rect.height * matrix.m_Scale.y)));
+		}
+
 		public static void BeginGroup(Rect rect) { s_Groups.Push(new Vector2(rect.x, rect.y)); }
 		public static void EndGroup() { if (s_Groups.Count > 0) s_Groups.Pop(); }
 		public static void Box(Rect rect, GUIContent content, GUIStyle style) {}
@@ -145,35 +163,140 @@ namespace UnityEngine
 		public static void Label(Rect rect, GUIContent content, GUIStyle style) { Drawn(content.text, content.image); }
 		public static bool Button(Rect rect, string text, GUIStyle style)
 		{
-			Drawn(text);
-			Vector2 origin = new Vector2(rect.x, rect.y);
-			foreach (Vector2 offset in s_Groups)
-				origin = origin + offset;
-			Buttons.Add(new KeyValuePair<string, Rect>(text, new Rect(matrix.m_Pos.x + origin.x * matrix.m_Scale.x, matrix.m_Pos.y + origin.y * matrix.m_Scale.y, rect.width * matrix.m_Scale.x, rect.height * matrix.m_Scale.y)));
+			Listed(rect, text);
 			return Clicked(rect);
 		}
-		public static bool Toggle(Rect rect, bool value, GUIContent content, GUIStyle style) { Drawn(content.text); return Clicked(rect) ? !value : value; }
+		public static bool Toggle(Rect rect, bool value, GUIContent content, GUIStyle style) { Listed(rect, content.text); return Clicked(rect) ? !value : value; }
 		public static bool Toggle(Rect rect, bool value, string text, GUIStyle style) { return Clicked(rect) ? !value : value; }
 	}
 
-	// Layout rects are not worked out, so a layout button never answers.
+	// The layout, simply: an area or a scroll view is a group of its own, where a vertical group puts its
+	// controls one under the other and a horizontal group side by side. A control is as wide as its Width
+	// option, else as what is left of its group's width, and as high as its Height option, else its style's
+	// text. Outside an area the layout starts at the origin of the open GUI group.
 	public static class GUILayout
 	{
-		public static void BeginArea(Rect rect) {}
-		public static void EndArea() {}
-		public static void BeginHorizontal(params GUILayoutOption[] options) {}
-		public static void EndHorizontal() {}
-		public static void BeginVertical(params GUILayoutOption[] options) {}
-		public static void EndVertical() {}
-		public static Vector2 BeginScrollView(Vector2 pos, params GUILayoutOption[] options) { return pos; }
-		public static Vector2 BeginScrollView(Vector2 pos, GUIStyle h, GUIStyle v, params GUILayoutOption[] options) { return pos; }
-		public static void EndScrollView() {}
-		public static void Space(float f) {}
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Drawn(text); }
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { GUI.Drawn(content.text, content.image); }
-		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Drawn(content.text); return false; }
-		public static GUILayoutOption Width(float f) { return new GUILayoutOption(); }
-		public static GUILayoutOption Height(float f) { return new GUILayoutOption(); }
+		internal class Group
+		{
+			public Vector2 origin, cursor, size;
+			public float width;
+			public bool bHorizontal;
+		}
+		internal static readonly Stack<Group> s_Layout = new Stack<Group>();
+
+		private static Group Push(Vector2 origin, float width, bool bHorizontal)
+		{
+			Group group = new Group { origin = origin, width = width, bHorizontal = bHorizontal };
+			s_Layout.Push(group);
+			return group;
+		}
+
+		private static Group Current()
+		{
+			return s_Layout.Count > 0 ? s_Layout.Peek() : new Group { width = Screen.width };
+		}
+
+		// The rect of the next control of the current group, which moves on past it
+		private static Rect Next(float width, float height)
+		{
+			Group group = Current();
+			Rect rect = new Rect(group.origin.x + group.cursor.x, group.origin.y + group.cursor.y, width, height);
+			Advance(group, width, height);
+			return rect;
+		}
+
+		private static void Advance(Group group, float width, float height)
+		{
+			if (group.bHorizontal)
+			{
+				group.cursor.x += width;
+				group.size = new Vector2(group.cursor.x, Mathf.Max(group.size.y, height));
+			}
+			else
+			{
+				group.cursor.y += height;
+				group.size = new Vector2(Mathf.Max(group.size.x, width), group.cursor.y);
+			}
+		}
+
+		private static float Width(GUILayoutOption[] options)
+		{
+			foreach (GUILayoutOption option in options)
+				if (option.width >= 0)
+					return option.width;
+			Group group = Current();
+			return group.width - (group.bHorizontal ? group.cursor.x : 0);
+		}
+
+		private static float Height(GUILayoutOption[] options, GUIContent content, GUIStyle style, float width)
+		{
+			foreach (GUILayoutOption option in options)
+				if (option.height >= 0)
+					return option.height;
+			return style.CalcHeight(content, width);
+		}
+
+		private static void Begin(bool bHorizontal, GUILayoutOption[] options)
+		{
+			Group parent = Current();
+			Push(new Vector2(parent.origin.x + parent.cursor.x, parent.origin.y + parent.cursor.y), Width(options), bHorizontal);
+		}
+
+		private static void End()
+		{
+			Group group = s_Layout.Pop();
+			if (s_Layout.Count > 0)
+				Advance(s_Layout.Peek(), group.size.x, group.size.y);
+		}
+
+		public static void BeginArea(Rect rect)
+		{
+			GUI.BeginGroup(rect);
+			Push(Vector2.zero, rect.width, false);
+		}
+		public static void EndArea()
+		{
+			s_Layout.Pop();
+			GUI.EndGroup();
+		}
+		public static void BeginHorizontal(params GUILayoutOption[] options) { Begin(true, options); }
+		public static void EndHorizontal() { End(); }
+		public static void BeginVertical(params GUILayoutOption[] options) { Begin(false, options); }
+		public static void EndVertical() { End(); }
+		public static Vector2 BeginScrollView(Vector2 pos, params GUILayoutOption[] options)
+		{
+			float width = Width(options);
+			Rect view = Next(width, Height(options, GUIContent.none, GUIStyle.none, width));
+			GUI.BeginGroup(new Rect(view.x - pos.x, view.y - pos.y, view.width, view.height));
+			Push(Vector2.zero, view.width, false);
+			return pos;
+		}
+		public static Vector2 BeginScrollView(Vector2 pos, GUIStyle h, GUIStyle v, params GUILayoutOption[] options) { return BeginScrollView(pos, options); }
+		public static void EndScrollView()
+		{
+			s_Layout.Pop();
+			GUI.EndGroup();
+		}
+		public static void Space(float f)
+		{
+			Group group = Current();
+			Advance(group, group.bHorizontal ? f : 0, group.bHorizontal ? 0 : f);
+		}
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(text), style, options); }
+		public static void Label(GUIContent content, params GUILayoutOption[] options) { Label(content, GUIStyle.none, options); }
+		private static void Label(GUIContent content, GUIStyle style, GUILayoutOption[] options)
+		{
+			float width = Width(options);
+			Next(width, Height(options, content, style, width));
+			GUI.Drawn(content.text, content.image);
+		}
+		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
+		{
+			float width = Width(options);
+			return GUI.Button(Next(width, Height(options, content, style, width)), content.text, style);
+		}
+		public static GUILayoutOption Width(float f) { return new GUILayoutOption { width = f }; }
+		public static GUILayoutOption Height(float f) { return new GUILayoutOption { height = f }; }
 		public static GUILayoutOption ExpandWidth(bool b) { return new GUILayoutOption(); }
 	}
 }

@@ -64,7 +64,13 @@ public class DialogTests
 		Assert.True(Scenes.RunUntil(() => GameObject.Find("/IReward/dialogIntro") != null));
 		Game.Read("The chief wants your report.");
 		Game.Read("Coming.");
-		Game.Answer("Ready?", 0);
+		Game.Read("Ready?");
+		IDialog ui = GameObject.Find("/IDialog").GetComponent<IDialog>();
+		Assert.True(Scenes.RunUntil(() => ui.qcmChoices[0].activeSelf), "no answers shown");
+		Game.Tap(ui.qcmChoices[3].transform.position); // a place that this question leaves without an answer
+		Assert.True(ui.qcm.activeSelf);
+		Game.Tap(ui.qcmChoices[0].transform.position);
+		Game.Read("Yes.");
 		Assert.True(Scenes.RunUntil(() => GameObject.Find("/IReward/dialogWin") != null));
 		Assert.True(Scenes.RunUntil(() => Game.Texts().Contains("Who killed Ed?")), "the assessment did not follow a yes");
 	}

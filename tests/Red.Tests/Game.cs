@@ -93,6 +93,7 @@ static class Game
 	// A tap on the GUI button with that text
 	public static void TapButton(string strText)
 	{
+		Assert.Contains(GUI.Buttons, b => b.Key == strText);
 		Rect r = GUI.Buttons.Find(b => b.Key == strText).Value;
 		TapHUD(r.x + r.width / 2, r.y + r.height / 2);
 	}
@@ -101,6 +102,21 @@ static class Game
 	public static void TapHUD(float x, float y)
 	{
 		Tap(new Vector3(x, Screen.height - y, 0));
+	}
+	
+	// The HUD's notepad button, which opens and closes the notepad
+	public static void TapNotepad()
+	{
+		Assert.True(Scenes.RunUntil(() => CurrentLevel().GetComponent<HUD>().enabled, 300), "the HUD is not shown");
+		TapHUD(40, 40);
+	}
+	
+	// In the open notepad: a tap on the clue in the list, then on Analyse, and frames until the analysis ends
+	public static void Analyse(string strClue, string strSavedKey)
+	{
+		TapButton(strClue);
+		TapButton("Analyse");
+		Assert.True(Scenes.RunUntil(() => Notepad.IsClueAnalysed(strSavedKey), 300), strClue + " was not analysed");
 	}
 	
 	// A tap where there is nothing, as the player does to end a dialog line

@@ -136,7 +136,33 @@ public class CarlosStageTests
 	[Fact]
 	public void WithCarlosAndHisThingsInterrogatedTheExitEndsTheCase()
 	{
-		Game.Play(Stage_Carlos_P4.NAME, (Stage_Carlos_P4.NAME, 2), (Stage_CarlosChest.NAME, 2), ("P4_Carlos_CARLOSGUN", 1), (Stage_CarlosCards.NAME, 2), ("NPA_CARLOS", 1));
+		Level level = Game.Play(Stage_Carlos_P4.NAME, (Notepad.SAVED_KEY, 1));
+		Game.Read("Carlos's flat. The alarm is off.");
+		Assert.False(level.transform.Find("Carlos").gameObject.activeSelf);
+		Game.Tap("Chest");
+		Assert.True(Game.Reached(Stage_CarlosChest.NAME));
+		Game.Read("Carlos's safe, behind a code lock.");
+		Game.Tap("Digicode");
+		Game.Read("The door opens.");
+		Game.Tap("Safe");
+		Assert.True(Game.Reached(Stage_Carlos_P4.NAME));
+		Game.Read("No panic, detective. Let us talk.");
+		Game.Read("Detective. I expected you. Here is my gun: it has not been fired.");
+		Assert.False(Game.CurrentLevel().transform.Find("Chest").gameObject.activeSelf);
+		Game.Tap("Carlos");
+		Game.Answer("Who helped the murderer escape?", 0);
+		Game.TapNotepad();
+		Game.Analyse("Carlos's gun", "NPC_CARLOSGUN");
+		Game.TapNotepad();
+		Game.Answer("Did Carlos try to kill Ed?", 0);
+		Game.Tap("Tarot");
+		Assert.True(Game.Reached(Stage_CarlosCards.NAME));
+		Game.Read("A box of cards with a code lock.");
+		Game.Tap("Boitier");
+		Game.Read("Answer each riddle with two digits.");
+		Game.Tap("BoitierOpen");
+		Assert.True(Game.Reached(Stage_Carlos_P4.NAME));
+		Game.Read("A voodoo photo of Ed in the box of cards.");
 		Game.Tap("Exit");
 		Game.Read("The case is solved. Back to the office to write my report.");
 		Assert.True(Game.Reached(Stage_Red_P4.NAME));
@@ -163,9 +189,16 @@ public class RedStageTests
 	[Fact]
 	public void LeavingTheNotepadWithTheFourPhotosAnalysedSendsRedToEd()
 	{
-		Game.Play(Stage_Red_P1.NAME, (Stage_Red_P1.NAME, 2), (Notepad.SAVED_KEY, 1), ("NPC_CARLOSPHOTO", 103), ("NPC_EDBRIDGEPHOTO", 103), ("NPC_BLACKSTRANGER", 103), ("NPC_MURDERERPHOTO", 103));
-		Game.TapHUD(40, 40);
-		Game.TapHUD(40, 40);
+		Game.Play(Stage_Red_P1.NAME, (Notepad.SAVED_KEY, 1));
+		Game.Read("Back at the office. The tape from the bridge camera is waiting on my computer.");
+		Game.Tap("Computer");
+		Game.Read("Four faces on the tape. I put their photos in my notepad to analyse them.");
+		Game.TapNotepad();
+		Game.Analyse("Photo: Carlos", "NPC_CARLOSPHOTO");
+		Game.Analyse("Photo: Ed", "NPC_EDBRIDGEPHOTO");
+		Game.Analyse("Photo: stranger in black", "NPC_BLACKSTRANGER");
+		Game.Analyse("Photo: the shooter", "NPC_MURDERERPHOTO");
+		Game.TapNotepad();
 		Game.Read("The murderer left with a man called Carlos. Time to visit the victim's flat.");
 		Assert.True(Game.Reached(Stage_Ed_P2.NAME));
 		Assert.True(Notepad.IsUnlockedObject("NPN_MURDERPICTURE"));

@@ -39,19 +39,27 @@ public class ScreenTests
 	[Fact]
 	public void AClueFromTheStageShowsInTheNotepadAndItsAnalysisReachesTheStage()
 	{
-		Game.Play(Stage_Raoul2_P2.NAME, (Stage_Raoul2_P2.NAME, 1), (Notepad.SAVED_KEY, 1));
+		// Sonia's hair dye, from the flat before, was read already
+		Game.Play(Stage_Raoul2_P2.NAME, (Notepad.SAVED_KEY, 1), ("NPC_SONIABLACKDYE", 2));
+		Game.Tap("Ringo");
+		Game.Answer("Raoul, did you hear the shot?", 0);
+		Game.TapNotepad();
+		Assert.Contains("the bridge.", GUI.Texts); // the tab with news, the characters, shows Raoul
+		Game.TapNotepad();
 		Game.Tap("Manhole");
 		Game.Read("Prison clothes in the manhole!");
 		Assert.Equal(1, SaveManager.Instance.GetSavedData("NPC_JAILCLOTHES"));
-		Game.TapHUD(NOTEPAD_X, HUD_Y);
-		Assert.Contains("Prison clothes", GUI.Texts);
-		Assert.Contains("Clues", GUI.Texts);
-		Game.TapButton("Analyse");
-		Assert.True(Scenes.RunUntil(() => Notepad.IsClueAnalysed("NPC_JAILCLOTHES"), 300), "the analysis did not end");
+		Game.TapNotepad();
+		// reopened on the clues, which have news: an entry of that tab is shown, not Raoul
+		Assert.Contains("Black hair dye at Sonia's.", GUI.Texts);
+		Assert.DoesNotContain("He lives near the bridge.", GUI.Texts);
+		Game.Analyse("Prison clothes", "NPC_JAILCLOTHES");
 		Assert.Equal(2, SaveManager.Instance.GetSavedData("P2_Raoul2JailClothes"));
 		Scenes.RunUntil(() => false, 2);
 		Assert.Contains("They belong to Tom, who escaped last week.", GUI.Texts);
-		Game.TapHUD(NOTEPAD_X, HUD_Y);
+		Game.TapButton("Characters");
+		Assert.Contains("the bridge.", GUI.Texts);
+		Game.TapNotepad();
 		Game.WaitFor("Whose are the prison clothes?");
 	}
 	

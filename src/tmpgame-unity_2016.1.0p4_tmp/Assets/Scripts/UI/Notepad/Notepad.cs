@@ -680,6 +680,7 @@ public class Notepad : MonoBehaviour
     public void OpenNotepad(int tab = -1)
     {
         ms_dirtyData = true;
+        int tabInt = m_notepadTabInt;
         if (tab >= 0)
         {
             m_notepadTabInt = tab;
@@ -698,6 +699,14 @@ public class Notepad : MonoBehaviour
                 m_notepadTabInt = tab;
             }
         }        
+        // a change of tab clears the selection, as the tab toggles do
+        if (tabInt != m_notepadTabInt)
+        {
+            leftTabScrollPosition = Vector2.zero;
+            if (selectedNode != null)
+                ObjectShown(selectedNode.Attributes["savedKey"].InnerText, m_toolbarStringsKeys[tabInt]);
+            selectedNode = null;
+        }
         this.currentGUIMethod = this.ShowNotepad;        
     }
 
