@@ -39,8 +39,8 @@ public static class Scenes
 		{
 			Bilan bilan = Level("WRed", "Computer", "Proofs", "Exit", "Cases", "Books", "Stove", "Stairs").gameObject.AddComponent<Bilan>();
 			Blank(bilan);
-			// one part of two questions
-			bilan.partLength = new[] { 2 };
+			// one part: the one question of the bilan dialog
+			bilan.partLength = new[] { 1 };
 			bilan.partRect = new Rect[1];
 			bilan.partTextureRect = new Rect[1];
 			bilan.enabled = false;

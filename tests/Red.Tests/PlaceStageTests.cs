@@ -214,6 +214,7 @@ public class RedStageTests
 		Game.Answer("Who killed Ed?", 0);
 		Assert.True(Scenes.RunUntil(() => level.GetComponent<Bilan>().enabled));
 		Scenes.RunUntil(() => false, 70);
+		Assert.Contains("100%", GUI.Texts);
 		Game.TapScreen();
 		Game.Read("Case closed: Theresa and Carlos are under arrest.");
 		Game.Read("The radio tells the city about the arrest.");

@@ -28,7 +28,10 @@ public class ScreenTests
 		Game.TapButton("Continue");
 		Assert.DoesNotContain("Continue", GUI.Texts);
 		Game.Tap("Trash");
-		Game.Read("Only old newspapers in this bin.");
+		Game.WaitFor("Only old newspapers in this bin.");
+		Game.TapHUD(OPTIONS_X, HUD_Y); // under an in-game line the options wait: the tap only ends the line
+		Assert.DoesNotContain("Continue", GUI.Texts);
+		Assert.True(Scenes.RunUntil(() => Game.Bar() == null, 60));
 		
 		Game.TapHUD(OPTIONS_X, HUD_Y);
 		Game.TapButton("Quit to the title");
@@ -107,7 +110,7 @@ public class ScreenTests
 		Assert.True(Scenes.RunUntil(() => bilan.enabled, 300));
 		Scenes.RunUntil(() => false, 2);
 		Assert.Equal(1, bilan.result);
-		Assert.Equal(new[] { "Question 01", "failed", "Question 02", "passed", "Bilan", "50%" }, GUI.Texts.ToArray());
+		Assert.Equal(new[] { "Question 01", "failed", "Bilan", "0%" }, GUI.Texts.ToArray());
 		Scenes.RunUntil(() => false, 70);
 		Game.TapScreen();
 		Assert.False(bilan.enabled);

@@ -22,8 +22,9 @@ public class Level : LevelBase
 			AddInteractiveObjects(child);
 	}
 	
+	// En pause, douce (un dialogue en jeu, le HUD) ou non
 	public bool IsPaused()
 	{
-		return IsInPause();
+		return IsInPause() || IsSoftPaused();
 	}
 }

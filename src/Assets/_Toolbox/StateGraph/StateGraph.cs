@@ -105,6 +105,11 @@ public class StateGraph
 			m_State.GUI();
 	}
 	
+	public bool IsPaused()
+	{
+		return m_bPause;
+	}
+	
 	public virtual void Pause(bool bPause)
 	{
 		if (m_bPause == bPause)

@@ -84,5 +84,11 @@ public class StateGraphMB : MonoBehaviour
 		Pause(true);
 	}
 	
+	// Vrai pendant une pause douce
+	protected bool IsSoftPaused()
+	{
+		return m_Graph.IsPaused();
+	}
+	
 	private readonly Graph m_Graph = new Graph();
 }
