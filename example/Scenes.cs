@@ -16,6 +16,7 @@ public static class Scenes
 
 	public static GameObject Boot()
 	{
+		s_iButton = 0;
 		Engine.Scenes["ITitle"] = () => Title();
 		Engine.Scenes["IDialog"] = () => Dialog();
 		Engine.Scenes["IReward"] = () => Reward();

@@ -1,6 +1,6 @@
 // Stand-in for the Unity 4 engine (not Unity's code): the immediate-mode GUI. Nothing is drawn;
-// GUI.Button and GUI.Toggle answer true when the frame's tap (the pointer pressed this frame)
-// falls inside their rect, seen through GUI.matrix and the open groups. One tap answers one control.
+// GUI.Button and GUI.Toggle answer true when the frame's click (the pointer released this frame)
+// falls inside their rect, seen through GUI.matrix and the open groups. One click answers one control.
 // GUILayout works out the rects of its controls, simply, and then draws them as GUI does.
 using System.Collections.Generic;
 
@@ -121,7 +121,7 @@ namespace UnityEngine
 		{
 			Buttons.Clear();
 			Texts.Clear();
-			s_bClick = Input.GetMouseButtonDown(0);
+			s_bClick = Input.GetMouseButtonUp(0);
 			s_Groups.Clear();
 			GUILayout.s_Layout.Clear();
 			matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);

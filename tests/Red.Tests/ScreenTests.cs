@@ -29,9 +29,11 @@ public class ScreenTests
 		Assert.DoesNotContain("Continue", GUI.Texts);
 		Game.Tap("Trash");
 		Game.WaitFor("Only old newspapers in this bin.");
-		Game.TapHUD(OPTIONS_X, HUD_Y); // under an in-game line the options wait: the tap only ends the line
+		// under an in-game line the options wait: a tap on them in its first half-second, which cannot end it yet
+		Scenes.Tap(new Vector3(OPTIONS_X, Screen.height - HUD_Y, 0));
+		Engine.RunFrame();
 		Assert.DoesNotContain("Continue", GUI.Texts);
-		Assert.True(Scenes.RunUntil(() => Game.Bar() == null, 60));
+		Game.Read("Only old newspapers in this bin.");
 		
 		Game.TapHUD(OPTIONS_X, HUD_Y);
 		Game.TapButton("Quit to the title");
