@@ -178,17 +178,17 @@ namespace UnityEngine
 	{
 		internal class Group
 		{
-			public Vector2 origin, cursor, size;
+			public Vector2 origin, cursor;
 			public float width;
+			// the largest size of a control across the group's direction
+			public float across;
 			public bool bHorizontal;
 		}
 		internal static readonly Stack<Group> s_Layout = new Stack<Group>();
 
-		private static Group Push(Vector2 origin, float width, bool bHorizontal)
+		private static void Push(Vector2 origin, float width, bool bHorizontal)
 		{
-			Group group = new Group { origin = origin, width = width, bHorizontal = bHorizontal };
-			s_Layout.Push(group);
-			return group;
+			s_Layout.Push(new Group { origin = origin, width = width, bHorizontal = bHorizontal });
 		}
 
 		private static Group Current()
@@ -196,26 +196,17 @@ namespace UnityEngine
 			return s_Layout.Count > 0 ? s_Layout.Peek() : new Group { width = Screen.width };
 		}
 
-		// The rect of the next control of the current group, which moves on past it
-		private static Rect Next(float width, float height)
-		{
-			Group group = Current();
-			Rect rect = new Rect(group.origin.x + group.cursor.x, group.origin.y + group.cursor.y, width, height);
-			Advance(group, width, height);
-			return rect;
-		}
-
 		private static void Advance(Group group, float width, float height)
 		{
 			if (group.bHorizontal)
 			{
 				group.cursor.x += width;
-				group.size = new Vector2(group.cursor.x, Mathf.Max(group.size.y, height));
+				group.across = Mathf.Max(group.across, height);
 			}
 			else
 			{
 				group.cursor.y += height;
-				group.size = new Vector2(Mathf.Max(group.size.x, width), group.cursor.y);
+				group.across = Mathf.Max(group.across, width);
 			}
 		}
 
@@ -236,17 +227,29 @@ namespace UnityEngine
 			return style.CalcHeight(content, width);
 		}
 
+		// The rect of the next control of the current group, sized by its options or its content, which the
+		// group moves on past
+		private static Rect Next(GUILayoutOption[] options, GUIContent content, GUIStyle style)
+		{
+			Group group = Current();
+			Vector2 position = group.origin + group.cursor;
+			float width = Width(options);
+			float height = Height(options, content, style, width);
+			Advance(group, width, height);
+			return new Rect(position.x, position.y, width, height);
+		}
+
 		private static void Begin(bool bHorizontal, GUILayoutOption[] options)
 		{
 			Group parent = Current();
-			Push(new Vector2(parent.origin.x + parent.cursor.x, parent.origin.y + parent.cursor.y), Width(options), bHorizontal);
+			Push(parent.origin + parent.cursor, Width(options), bHorizontal);
 		}
 
 		private static void End()
 		{
 			Group group = s_Layout.Pop();
 			if (s_Layout.Count > 0)
-				Advance(s_Layout.Peek(), group.size.x, group.size.y);
+				Advance(s_Layout.Peek(), group.bHorizontal ? group.cursor.x : group.across, group.bHorizontal ? group.across : group.cursor.y);
 		}
 
 		public static void BeginArea(Rect rect)
@@ -265,18 +268,13 @@ namespace UnityEngine
 		public static void EndVertical() { End(); }
 		public static Vector2 BeginScrollView(Vector2 pos, params GUILayoutOption[] options)
 		{
-			float width = Width(options);
-			Rect view = Next(width, Height(options, GUIContent.none, GUIStyle.none, width));
+			Rect view = Next(options, GUIContent.none, GUIStyle.none);
 			GUI.BeginGroup(new Rect(view.x - pos.x, view.y - pos.y, view.width, view.height));
 			Push(Vector2.zero, view.width, false);
 			return pos;
 		}
 		public static Vector2 BeginScrollView(Vector2 pos, GUIStyle h, GUIStyle v, params GUILayoutOption[] options) { return BeginScrollView(pos, options); }
-		public static void EndScrollView()
-		{
-			s_Layout.Pop();
-			GUI.EndGroup();
-		}
+		public static void EndScrollView() { EndArea(); }
 		public static void Space(float f)
 		{
 			Group group = Current();
@@ -286,14 +284,12 @@ namespace UnityEngine
 		public static void Label(GUIContent content, params GUILayoutOption[] options) { Label(content, GUIStyle.none, options); }
 		private static void Label(GUIContent content, GUIStyle style, GUILayoutOption[] options)
 		{
-			float width = Width(options);
-			Next(width, Height(options, content, style, width));
+			Next(options, content, style);
 			GUI.Drawn(content.text, content.image);
 		}
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
 		{
-			float width = Width(options);
-			return GUI.Button(Next(width, Height(options, content, style, width)), content.text, style);
+			return GUI.Button(Next(options, content, style), content.text, style);
 		}
 		public static GUILayoutOption Width(float f) { return new GUILayoutOption { width = f }; }
 		public static GUILayoutOption Height(float f) { return new GUILayoutOption { height = f }; }
