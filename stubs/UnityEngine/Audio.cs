@@ -35,6 +35,16 @@ namespace UnityEngine
 				return loop || Time.time < m_fStart + clip.length;
 			}
 		}
+		// The place in the clip: kept while paused, 0 once stopped or ended, as in Unity 4
+		public float time
+		{
+			get
+			{
+				if (m_fPausedAt >= 0)
+					return m_fPausedAt - m_fStart;
+				return isPlaying ? Time.time - m_fStart : 0.0f;
+			}
+		}
 		// As in Unity 4, Play on a paused source goes on from where it paused.
 		public void Play()
 		{

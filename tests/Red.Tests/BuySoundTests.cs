@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -122,5 +123,33 @@ public class SoundTests
 		Game.Tap("Robert");
 		Game.WaitFor("I found the body at dawn and called you at once.");
 		Assert.True(Scenes.RunUntil(() => Game.Bar() == "Robert, the caretaker. He looks shaken, and he knows more than he says.", 90), "the line did not end with its voice");
+	}
+	
+	[Fact]
+	public void SoundsEndingTogetherCallBackOnceEachAndACallbackMayPlayTheNextSound()
+	{
+		Game.Play(Stage_Bridge_P1.NAME, (Stage_Bridge_P1.NAME, 1));
+		List<string> lst = new List<string>();
+		Assert.True(SoundManager.Instance.PlaySound("Raoul_Ambience", false, 1, 0, name =>
+		{
+			lst.Add(name);
+			SoundManager.Instance.PlaySound("Ed_Ambience", false, 1, 0, next => lst.Add(next));
+		}));
+		Assert.True(SoundManager.Instance.PlaySound("Red_Ambience", false, 1, 0, name => lst.Add(name)));
+		Scenes.RunUntil(() => false, 120);
+		Assert.Equal(new[] { "Raoul_Ambience", "Red_Ambience", "Ed_Ambience" }, lst);
+	}
+	
+	[Fact]
+	public void APausedSoundKeepsItsSourceWhileAnotherPlaysAndGoesOnWhenResumed()
+	{
+		Game.Play(Stage_Bridge_P1.NAME, (Stage_Bridge_P1.NAME, 1));
+		Assert.True(SoundManager.Instance.PlaySound("Red_Ambience", true));
+		Scenes.RunUntil(() => false, 5);
+		SoundManager.Instance.PauseSound("Red_Ambience", true);
+		Assert.True(SoundManager.Instance.PlaySound("Raoul_Ambience", true));
+		SoundManager.Instance.PauseSound("Red_Ambience", false);
+		Assert.True(Source("Red_Ambience").isPlaying);
+		Assert.True(Source("Raoul_Ambience").isPlaying);
 	}
 }

@@ -50,6 +50,20 @@ public class MinigameStageTests
 	}
 	
 	[Fact]
+	public void TheFourWheelsOpenEdsSafeAndAWonWheelPlayedAgainIsPlayedThroughToItsReward()
+	{
+		Game.Play(Stage_EdSafe.NAME);
+		Game.Read("Ed's safe. Four wheels hold it shut.");
+		Win("Molette11", "Turn the wheel to the right number.");
+		Game.Tap("Molette11");
+		Assert.True(Scenes.RunUntil(() => GameObject.Find("/LevelCommon/IReward") != null), "the wheel played again ended at once");
+		foreach (string strWheel in new[] { "MoletteX7", "MoletteX5", "MoletteSound" })
+			Win(strWheel);
+		Game.Read("The safe is open: a map and old newspapers.");
+		Assert.Equal(1, SaveManager.Instance.GetSavedData(Stage_EdSafe.NAME));
+	}
+	
+	[Fact]
 	public void TheMapThenTheSevenPapersOfTheOpenSafeGoBackToTheFlat()
 	{
 		Game.Play(Stage_EdSafe.NAME, (Stage_EdSafe.NAME, 1));

@@ -142,6 +142,15 @@ public class MinigameTests
 			Game.Tap(Window(x, y));
 	}
 	
+	// Does the window hold a shown element (a start or a window to cover)
+	static bool Holds(GameObject window)
+	{
+		foreach (Transform t in window.transform)
+			if (t.gameObject.activeSelf)
+				return true;
+		return false;
+	}
+	
 	[Fact]
 	public void CarlosWindowsWinATabWhenNoFreeWindowIsLeftAndShowTheirHelps()
 	{
@@ -159,6 +168,9 @@ public class MinigameTests
 			mg.greenLights = new GameObject[10];
 			for (int i = 0; i < 10; i++)
 				mg.greenLights[i] = Part(mg.transform, "Green" + i);
+			// the windows' frame, with room beside it to leave by a tap
+			mg.insideCollider[0].transform.position = new Vector3(350, 350, 100);
+			mg.insideCollider[0].transform.localScale = new Vector3(600, 600, 1);
 		});
 		Game.Play(Stage_CarlosAlarm.NAME);
 		Game.Read("The alarm of Carlos's windows.");
@@ -167,6 +179,11 @@ public class MinigameTests
 		// the intro tab: one start is chosen, the other becomes a window to cover
 		Windows((0, 0), (1, 0), (2, 0), (3, 0), (4, 0));
 		Assert.True(mg.greenLights[0].activeSelf);
+		// left by a tap beside the windows and played again, the alarm starts over: the intro tab's start is back
+		Game.Tap(new Vector3(1000, 650, 0));
+		Game.Tap("MG");
+		Assert.True(Scenes.RunUntil(() => Holds(mg.aGrid[0])), "a replay does not start over");
+		Windows((0, 0), (1, 0), (2, 0), (3, 0), (4, 0));
 		for (int t = 1; t <= 9; t++)
 		{
 			if (t == 6)
@@ -505,6 +522,10 @@ public class MinigameTests
 			Game.Tap(parts["Three"].transform.position);
 		}
 		Assert.True(parts["Three"].IsGood());
+		// a wheel let go just short of 0 snaps back the short way, across 360
+		Drag(parts["Wheel"].transform.position, parts["Wheel"].transform.position - new Vector3(5, 0, 0));
+		Engine.RunFrame();
+		Assert.InRange(parts["Wheel"].transform.eulerAngles.z, 340, 360);
 		Drag(parts["Wheel"].transform.position, parts["Wheel"].transform.position + new Vector3(36, 0, 0));
 		Assert.True(parts["Wheel"].IsGood());
 		Turn(parts["Handle"].transform.position, 20);
@@ -525,31 +546,53 @@ public class MinigameTests
 
 	// ---- The frame every minigame runs in
 	
-	[Fact]
-	public void AMinigameCancelledByATapOutsideQuitsToTheLevelAndOneWonShowsTheRewardBeforeTheStageGoesOn()
+	// The electric box whose padlock is one button in the middle of the screen, then a tap outside it
+	// quits the padlock (with or without the level camera's fade material); the button is returned
+	static ButtonManager PadlockLeftOnce(out Level lvl, bool bFadeMaterial = true)
 	{
 		ButtonManager button = null;
 		Game.Scene("ElectricBox", () =>
 		{
 			Level level = ElectricBox();
+			if (!bFadeMaterial)
+				level.m_cameraLevel.mMaterial = null;
 			MGElectricBoxCadenas mg = Minigame<MGElectricBoxCadenas>(level, "Cadenas");
 			mg.insideCollider[0].transform.localScale = new Vector3(300, 300, 1);
 			button = Manager<ButtonManager>(mg, "Button", 640, 360);
 			mg.components = new AIsGoodManager[] { button };
 			Scenes.Minigame<MGElectricBoxInterrupteur>(level, "Interrupteur");
 		});
-		Level lvl = Game.Play(Stage_ElectricBox.NAME);
+		Level played = Game.Play(Stage_ElectricBox.NAME);
 		Game.Read("The electric box of the building. Perhaps it powers the security camera.");
 		Game.Tap("CadenasInteraction");
 		Game.Read("A padlock closes the box. I have to open it.");
 		Game.Tap(new Vector3(50, 50, 0));
-		Assert.True(Scenes.RunUntil(() => !lvl.m_cameraLevel.camera.enabled && !button.gameObject.activeInHierarchy), "the minigame did not quit");
+		Assert.True(Scenes.RunUntil(() => !played.m_cameraLevel.camera.enabled && !button.gameObject.activeInHierarchy), "the minigame did not quit");
+		lvl = played;
+		return button;
+	}
+	
+	[Fact]
+	public void AMinigameCancelledByATapOutsideQuitsToTheLevelAndOneWonShowsTheRewardBeforeTheStageGoesOn()
+	{
+		ButtonManager button = PadlockLeftOnce(out Level lvl);
 		Game.Tap("CadenasInteraction");
 		Game.Tap(button.transform.position);
 		Assert.True(Scenes.RunUntil(() => GameObject.Find("/LevelCommon/IReward") != null), "no reward");
 		Assert.Null(Game.Bar());
 		Game.Read("The box is open. One of these switches must bring the power back.");
 		Assert.Null(GameObject.Find("/LevelCommon/IReward"));
+	}
+	
+	[Fact]
+	public void WithoutAFadeMaterialAMinigameStillEndsAndTheStageGoesOnToItsReward()
+	{
+		ButtonManager button = PadlockLeftOnce(out Level lvl, false);
+		Game.Tap("CadenasInteraction");
+		Game.Tap(button.transform.position);
+		Game.Read("The box is open. One of these switches must bring the power back.");
+		Game.Tap("InterrupteurInteraction");
+		Assert.True(Game.Reached(Stage_Raoul_P1.NAME));
 	}
 	
 	// ---- The swipe list: pictures turned by a swipe, the list going round

@@ -18,6 +18,22 @@ public class ResourceTests
 	}
 	
 	[Fact]
+	public void ANamedDictionaryUnloadedOrRemovedComesBackWhenLoadedOrAddedAgain()
+	{
+		TextManager.Instance.Load("Chap1", "Help");
+		TextManager.Instance.Unload("Chap1", "Help");
+		TextManager.Instance.Load("Chap1", "Help");
+		Assert.Equal("Every cell of the board must be lit.", TextManager.Instance.GetText("HELP_VIGIRAMA_2", "Help", "Chap1"));
+		
+		ResManager.Instance.Load("Menu");
+		Game.LoadBundle("Menu");
+		TextManager.Instance.Add("Menu", "Dictionary");
+		TextManager.Instance.Remove("Menu", "Dictionary");
+		TextManager.Instance.Add("Menu", "Dictionary");
+		Assert.Equal("New game", TextManager.Instance.GetText("newMesg", "Dictionary", "Menu"));
+	}
+	
+	[Fact]
 	public void AWrittenNewLineBecomesANewLine()
 	{
 		Game.TempResources("Chap/US/Dictionary/Dialog.txt", "# comment\nline=one\\ntwo = three\n");

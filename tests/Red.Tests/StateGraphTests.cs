@@ -133,4 +133,24 @@ public class StateGraphTests
 		Assert.Equal(1, iCalls);
 		Assert.True(action.IsStopped());
 	}
+	
+	// A stage whose delayed action delays another one
+	class ChainedStage : Stage
+	{
+		public int iCalls;
+		public ChainedStage() : base(null) { WaitAndDo(0.0f, () => WaitAndDo(0.0f, () => iCalls++)); }
+	}
+	
+	[Fact]
+	public void ADelayedActionMayDelayAnotherThatFiresOnALaterUpdate()
+	{
+		Engine.Reset();
+		ChainedStage stage = new ChainedStage();
+		for (int i = 0; i < 3; i++)
+		{
+			Engine.RunFrame();
+			stage.Update();
+		}
+		Assert.Equal(1, stage.iCalls);
+	}
 }

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,9 +18,12 @@ public class TitleTests
 	public void ATapOnAnEmptySlotStartsANewGameInThatSlotAndTheMenuStops()
 	{
 		ITitle title = Title();
+		MenuSession menu = (MenuSession)typeof(Red).GetField("m_MenuSession", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameObject.Find("/Red").GetComponent<Red>());
+		Assert.True(menu.IsLoaded());
 		Assert.Equal("New game", title.btSlot1Text.text);
 		Scenes.Tap(title.btSlot1.transform.position);
 		Assert.True(Scenes.RunUntil(() => GameObject.Find("/ITitle") == null));
+		Assert.True(Scenes.RunUntil(() => !menu.IsLoaded()));
 		Assert.True(Scenes.RunUntil(() => !ResManager.Instance.IsUnloaded("P1_Red")));
 		SaveManager.Instance.SaveData("probe", 1);
 		Assert.True(SaveManager.Instance.SaveExists(1));
@@ -40,6 +44,21 @@ public class TitleTests
 		Assert.False(SaveManager.Instance.SaveExists(0));
 		Assert.Equal("New game", title.btSlot0Text.text);
 		Assert.True(title.menu.activeSelf);
+	}
+	
+	[Fact]
+	public void AYesNoMessageKeepsTheAnswerItWasClosedWith()
+	{
+		ITitle title = Title();
+		foreach (bool bYes in new[] { true, false })
+		{
+			title.uiMsg.Launch("PurchaseCancel", EMessageType.MESSAGE_YESNO);
+			Assert.True(Scenes.RunUntil(() => title.uiMsg.IsWaiting()));
+			Assert.False(title.uiMsg.ColliderOK.gameObject.activeSelf);
+			Scenes.Tap((bYes ? title.uiMsg.ColliderYes : title.uiMsg.ColliderNo).transform.position);
+			Assert.True(Scenes.RunUntil(() => title.uiMsg.IsStopped()));
+			Assert.Equal(bYes, title.uiMsg.IsYes());
+		}
 	}
 	
 	[Fact]

@@ -24,7 +24,7 @@ public class MenuSession : StateGraph
 	
 	public bool IsLoaded()
 	{
-		return (m_State == Waiting);
+		return (m_State == Waiting || m_State == Playing);
 	}
 	
 	public void Unload()

@@ -14,6 +14,10 @@ public class IMessage : UserInterface
 	public Collider ColliderYes;
 	public Collider ColliderNo;
 	
+	// The answer of a yes/no message once it is closed: true for Yes
+	private bool m_bYes;
+	public bool IsYes() { return m_bYes; }
+	
 	protected override void OnStart()
 	{
 		base.OnStart();
@@ -59,10 +63,12 @@ public class IMessage : UserInterface
 			}
 			if(ColliderYes.gameObject.activeSelf && ColliderYes.Raycast(ray, out hit, 1000.0f))
 			{
+				m_bYes = true;
 				Exit();
 			}
 			if(ColliderNo.gameObject.activeSelf && ColliderNo.Raycast(ray, out hit, 1000.0f))
 			{
+				m_bYes = false;
 				Exit();
 			}
 		}

@@ -545,7 +545,8 @@ public abstract class LevelBase : StateGraphMB
 
 	public void FadeRenderTexture(Color value)
 	{
-		m_cameraLevel.mMaterial.color = value;
+		if(m_cameraLevel.mMaterial != null)
+			m_cameraLevel.mMaterial.color = value;
 	}
 
 	void StateMGBegin() 
@@ -622,10 +623,11 @@ public abstract class LevelBase : StateGraphMB
 			if(m_fadeLerpTime >= 0.0f)
 			{
 				m_fadeLerpTime = 1.0f;
-				m_cameraLevel.mMaterial.color = MG_FADE_START;
+				if(m_cameraLevel.mMaterial != null)
+					m_cameraLevel.mMaterial.color = MG_FADE_START;
 				StopMG();
 			}
-			else
+			else if(m_cameraLevel.mMaterial != null)
 			{
 				m_cameraLevel.mMaterial.color = Color.Lerp(MG_FADE_END, MG_FADE_START, 1.0f + m_fadeLerpTime);
 			}

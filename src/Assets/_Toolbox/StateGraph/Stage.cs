@@ -227,7 +227,7 @@ public class Stage : StateGraph
 		if (m_lstAction != null)
 		{
 			StageAction actionDelete = null;
-			foreach( StageAction action in m_lstAction )
+			foreach( StageAction action in m_lstAction.ToArray() )
 			{
 				action.Update();
 				

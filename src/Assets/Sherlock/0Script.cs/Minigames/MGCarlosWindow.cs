@@ -366,7 +366,7 @@ public class MGCarlosWindow : AnimatedMinigame
 	{
 		base.Reset ();
 		
-		if (!m_bStarted)
+		if (m_bStarted)
 		{
 			m_bStarted = false;
 			m_iStep = 0;

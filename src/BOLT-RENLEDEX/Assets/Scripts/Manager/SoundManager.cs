@@ -97,7 +97,8 @@ public class SoundManager : Singleton<SoundManager>
 
 		foreach (AudioSource iSource in m_AudioSources)
 		{
-			if(iSource.isPlaying == false)
+			// a paused source is not free: it keeps its place in its clip
+			if(iSource.isPlaying == false && iSource.time == 0f)
 			{
 				iSource.loop = Loop;
 				iSource.clip = clip;
@@ -136,7 +137,7 @@ public class SoundManager : Singleton<SoundManager>
 		
 		foreach (AudioSource iSource in m_AudioSources)
 		{
-			if(iSource.isPlaying == false)
+			if(iSource.isPlaying == false && iSource.time == 0f)
 			{
 				iSource.loop = Loop;
 				iSource.clip = ResManager.Instance.GetSound(strName);
@@ -322,18 +323,14 @@ public class SoundManager : Singleton<SoundManager>
 		{
 			a.Update();
 		}
-		SoundCallBack sc = null;
-		foreach (SoundCallBack a in m_lstSoundCallBack)
+		// Each finished sound leaves the list before its callback, which may play the next sound on the same source
+		foreach (SoundCallBack a in m_lstSoundCallBack.ToArray())
 		{
-			a.Update();
 			if (a.IsFinish ())
 			{
-				sc = a;
+				m_lstSoundCallBack.Remove(a);
 			}
-		}
-		if (sc != null)
-		{
-			m_lstSoundCallBack.Remove(sc);
+			a.Update();
 		}
 	}
 	private void CheckForEndFade()

@@ -56,7 +56,7 @@ public class TextManager : Singleton<TextManager>
 			if (!m_Dictionary[strBase].ContainsKey(strDictionnary))
 				return;
 			
-			m_Dictionary[strBase][strDictionnary].Clear();
+			m_Dictionary[strBase].Remove(strDictionnary);
 		}
 		
 		Resources.UnloadUnusedAssets();
@@ -100,7 +100,7 @@ public class TextManager : Singleton<TextManager>
 			if (!m_Dictionary[strBase].ContainsKey(strDictionnary))
 				return;
 			
-			m_Dictionary[strBase][strDictionnary].Clear();
+			m_Dictionary[strBase].Remove(strDictionnary);
 		}
 	}
 	#endregion

@@ -26,6 +26,7 @@ public class AnimatedMinigame : Minigame
     public override void Play()
     {
         base.Play();
+        m_state = MGState.Play;
 
         GameObject go = GameObject.Find("LevelCommon");
         foreach (Transform t in go.transform)

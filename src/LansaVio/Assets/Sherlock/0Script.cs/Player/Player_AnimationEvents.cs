@@ -75,7 +75,8 @@ public class WheelManager : AIsGoodManager
 			rotationLerp = 1;
 			startRotation = rot;
 			
-			if (Mathf.Abs(currentRotation - availableRotations[current]) > Mathf.Abs(currentRotation - 360 - availableRotations[current]))
+			float angle = rotationAxe.y != 0 ? rot.y : (rotationAxe.z != 0 ? rot.z : rot.x);
+			if (Mathf.Abs(angle - availableRotations[current]) > Mathf.Abs(angle - 360 - availableRotations[current]))
 			{
 				if (rotationAxe.y != 0)
 				{

@@ -294,7 +294,7 @@ public class Notepad : MonoBehaviour
         if (ms_dirtyData)
         {
             leftTabScrollPosition = Vector2.zero;
-            if(selectedNode != null)
+            if(selectedNode != null && selectedNode.Attributes["savedKey"] != null)
             {
                 ObjectShown(selectedNode.Attributes["savedKey"].InnerText, m_toolbarStringsKeys[tabInt]);
             }
@@ -346,7 +346,7 @@ public class Notepad : MonoBehaviour
                     Singleton<TextManager>.Instance.GetText(aNode.Attributes["name"].InnerText, dictionnary, basestr) :
                     string.Empty;
 
-                string savedKey = savedKeyAtt.InnerText;
+                string savedKey = savedKeyAtt != null ? savedKeyAtt.InnerText : string.Empty;
 
                 GUIStyle currentStyle = selected ? this.buttonListReadSelected : this.buttonListRead;
                 if (IsClueAnalysed(savedKey))
@@ -382,7 +382,7 @@ public class Notepad : MonoBehaviour
                     buttonText,
                     currentStyle, GUILayout.Width(buttonWidth)) && showContent && selectedNode != aNode)
                 {
-                    if(selectedNode != null)
+                    if(selectedNode != null && selectedNode.Attributes["savedKey"] != null)
                     {
                         ObjectShown(selectedNode.Attributes["savedKey"].InnerText, m_toolbarStringsKeys[m_notepadTabInt]);
                     }
@@ -435,7 +435,7 @@ public class Notepad : MonoBehaviour
         if (separatorIndex < 0 || separatorIndex > 30)
             separatorIndex = text.IndexOf(',');
         if (separatorIndex < 0 || separatorIndex > 30)
-            separatorIndex = text.IndexOf(' ', 10);
+            separatorIndex = text.IndexOf(' ', Mathf.Min(10, text.Length));
         if (separatorIndex < 0 || separatorIndex > 30)
             separatorIndex = text.IndexOf(' ');
         if (separatorIndex < 0)
@@ -703,7 +703,7 @@ public class Notepad : MonoBehaviour
         if (tabInt != m_notepadTabInt)
         {
             leftTabScrollPosition = Vector2.zero;
-            if (selectedNode != null)
+            if (selectedNode != null && selectedNode.Attributes["savedKey"] != null)
                 ObjectShown(selectedNode.Attributes["savedKey"].InnerText, m_toolbarStringsKeys[tabInt]);
             selectedNode = null;
         }
