@@ -374,7 +374,7 @@ public class IDialog : MonoBehaviour
                 }
                 else
                 {
-                    m_bInteractiveCanBeTouch = (mouse - m_touchInitialPosition).sqrMagnitude < SWIPE_MIN_LENGTH &&
+                    m_bInteractiveCanBeTouch = (mouse - m_touchInitialPosition).sqrMagnitude < SWIPE_MIN_LENGTH * SWIPE_MIN_LENGTH &&
                         IsPositionInCollider(mouse, identikitSwipeZones[m_interactiveTouchIndex]);
                 }
                 if (!m_bInteractiveCanBeTouch)
@@ -591,7 +591,7 @@ public class IDialog : MonoBehaviour
                 if (m_bInteractiveCanBeTouch)
                 {
                     Vector3 mouse = Input.mousePosition;
-                    m_bInteractiveCanBeTouch = (mouse - m_touchInitialPosition).sqrMagnitude < SWIPE_MIN_LENGTH &&
+                    m_bInteractiveCanBeTouch = (mouse - m_touchInitialPosition).sqrMagnitude < SWIPE_MIN_LENGTH * SWIPE_MIN_LENGTH &&
                         IsPositionInCollider(mouse, carouselTouchZones[m_interactiveTouchIndex]);
                 }
             }

@@ -105,10 +105,10 @@ public class HUD : StateGraphMB {
 		
 		mRectHelpTitleBT = mRectQuitBT;
 		mRectHelpNumberBT = new Rect[4];
-		mRectHelpNumberBT[0] = new Rect(0, mRectHelpBT.height, mRectCenter.width, 50 * fHeightRatio);
-		mRectHelpNumberBT[1] = new Rect(0, mRectHelpBT.height + mRectHelpNumberBT[0].height, mRectCenter.width, 50 * fHeightRatio);
-		mRectHelpNumberBT[2] = new Rect(0, mRectHelpBT.height + mRectHelpNumberBT[0].height * 2, mRectCenter.width, 50 * fHeightRatio);
-		mRectHelpNumberBT[3] = new Rect(0, mRectHelpBT.height + mRectHelpNumberBT[0].height * 3, mRectCenter.width, 50 * fHeightRatio);
+		mRectHelpNumberBT[0] = new Rect(0, mRectHelpTitleBT.height, mRectCenter.width, 50 * fHeightRatio);
+		mRectHelpNumberBT[1] = new Rect(0, mRectHelpTitleBT.height + mRectHelpNumberBT[0].height, mRectCenter.width, 50 * fHeightRatio);
+		mRectHelpNumberBT[2] = new Rect(0, mRectHelpTitleBT.height + mRectHelpNumberBT[0].height * 2, mRectCenter.width, 50 * fHeightRatio);
+		mRectHelpNumberBT[3] = new Rect(0, mRectHelpTitleBT.height + mRectHelpNumberBT[0].height * 3, mRectCenter.width, 50 * fHeightRatio);
 		
 		mRectText = new Rect(0, 0, 714 * fWidthRatio, 164 * fHeightRatio);
 		mRectText.x = Screen.width / 2 - mRectText.width / 2;

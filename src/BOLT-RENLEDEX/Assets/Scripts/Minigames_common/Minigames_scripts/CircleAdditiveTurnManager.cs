@@ -29,7 +29,8 @@ public class CircleAdditiveTurnManager : CircleTurnManager
     public void ReturnToZero()
     {
         SoundManager.Instance.PlaySound(falseSound);
-        falseGameObject.SetActive(true);
+        if (falseGameObject != null)
+            falseGameObject.SetActive(true);
         m_bTouchActive = false;
         m_returningTime = RETURN_TIME;
         m_returningInitialRotation = gameObject.transform.rotation.eulerAngles.z;
@@ -50,7 +51,8 @@ public class CircleAdditiveTurnManager : CircleTurnManager
             {
                 m_returningTime = 0;
                 totalRotation = 0.0f;
-                falseGameObject.SetActive(false);
+                if (falseGameObject != null)
+                    falseGameObject.SetActive(false);
                 m_bTouchActive = true;
                 gameObject.transform.eulerAngles = Vector3.zero;
             }
@@ -74,7 +76,8 @@ public class CircleAdditiveTurnManager : CircleTurnManager
     protected override void CheckIsGood()
     {
         this.m_bGood = IsRotationGood();
-        goodGameObject.SetActive(m_bGood);
+        if (goodGameObject != null)
+            goodGameObject.SetActive(m_bGood);
         if ( !m_bGood )
         {
             ReturnToZero();
