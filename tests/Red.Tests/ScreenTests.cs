@@ -69,11 +69,11 @@ public class ScreenTests
 	}
 	
 	[Fact]
-	public void ACharacterWithoutASavedKeyIsAlwaysListedAndAShortDescriptionIsShown()
+	public void EntriesWithoutASavedKeyAreAlwaysListedAClueOfThemIsAnalysedAndAShortDescriptionIsShown()
 	{
 		string root = Game.CopyResources();
 		string xml = System.IO.Path.Combine(root, "Episode1/Standard/Tables/XML/Notepad.xml");
-		System.IO.File.WriteAllText(xml, System.IO.File.ReadAllText(xml).Replace(" savedKey=\"NPA_RAOUL\"", string.Empty));
+		System.IO.File.WriteAllText(xml, System.IO.File.ReadAllText(xml).Replace(" savedKey=\"NPA_RAOUL\"", string.Empty).Replace(" savedKey=\"NPC_NEWSPAPER\"", string.Empty));
 		string txt = System.IO.Path.Combine(root, "Episode1/US/Tables/Dictionary/Notepad.txt");
 		System.IO.File.WriteAllText(txt, System.IO.File.ReadAllText(txt).Replace("NPA_RAOUL_DESC=He lives near the bridge.", "NPA_RAOUL_DESC=Near here"));
 		Game.Play(Stage_Raoul2_P2.NAME, (Notepad.SAVED_KEY, 1), ("TAB_CHARAC", 1));
@@ -81,8 +81,10 @@ public class ScreenTests
 		Assert.Contains("Raoul", GUI.Buttons.ConvertAll(b => b.Key));
 		Assert.Contains("here", GUI.Texts);
 		Game.TapButton("Clues");
+		Game.Analyse("Newspaper", string.Empty);
 		Scenes.RunUntil(() => false, 2);
 		Assert.DoesNotContain("here", GUI.Texts);
+		Assert.Contains("The jewellers' gang is said to hide near the bridge.", GUI.Texts);
 	}
 	
 	[Fact]

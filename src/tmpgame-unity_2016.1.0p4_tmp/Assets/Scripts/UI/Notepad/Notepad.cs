@@ -563,7 +563,7 @@ public class Notepad : MonoBehaviour
 
         string title = textMan.GetText(selectedNode.Attributes["name"].InnerText, dictionnary, basestr);
         string desc = textMan.GetText(selectedNode.InnerText, dictionnary, basestr);
-        string savedKey = selectedNode.Attributes["savedKey"].InnerText;
+        string savedKey = selectedNode.Attributes["savedKey"] != null ? selectedNode.Attributes["savedKey"].InnerText : string.Empty;
 
         this.ShowRighTabTitle(title);
         GUI.Label(rightSubtitle2Rect, desc, rightSubtitleStyle);
@@ -653,7 +653,7 @@ public class Notepad : MonoBehaviour
         this.ShowDashes();
         if (GUI.Button(this.analyseButtonRect, Singleton<TextManager>.Instance.GetText("ANALYSE", "Notepad", "Common"), this.analyseButtonStyle))
         {
-            string savedKey = selectedNode.Attributes["savedKey"].InnerText;            
+            string savedKey = selectedNode.Attributes["savedKey"] != null ? selectedNode.Attributes["savedKey"].InnerText : string.Empty;            
             ObjectShown(savedKey, m_toolbarStringsKeys[m_notepadTabInt]);
             Singleton<SaveManager>.Instance.SaveData(savedKey, 3, false);
         }
