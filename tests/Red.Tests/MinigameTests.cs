@@ -548,7 +548,7 @@ public class MinigameTests
 	
 	// The electric box whose padlock is one button in the middle of the screen, then a tap outside it
 	// quits the padlock (with or without the level camera's fade material); the button is returned
-	static ButtonManager PadlockLeftOnce(out Level lvl, bool bFadeMaterial = true)
+	static ButtonManager PadlockLeftOnce(bool bFadeMaterial = true)
 	{
 		ButtonManager button = null;
 		Game.Scene("ElectricBox", () =>
@@ -562,20 +562,19 @@ public class MinigameTests
 			mg.components = new AIsGoodManager[] { button };
 			Scenes.Minigame<MGElectricBoxInterrupteur>(level, "Interrupteur");
 		});
-		Level played = Game.Play(Stage_ElectricBox.NAME);
+		Level lvl = Game.Play(Stage_ElectricBox.NAME);
 		Game.Read("The electric box of the building. Perhaps it powers the security camera.");
 		Game.Tap("CadenasInteraction");
 		Game.Read("A padlock closes the box. I have to open it.");
 		Game.Tap(new Vector3(50, 50, 0));
-		Assert.True(Scenes.RunUntil(() => !played.m_cameraLevel.camera.enabled && !button.gameObject.activeInHierarchy), "the minigame did not quit");
-		lvl = played;
+		Assert.True(Scenes.RunUntil(() => !lvl.m_cameraLevel.camera.enabled && !button.gameObject.activeInHierarchy), "the minigame did not quit");
 		return button;
 	}
 	
 	[Fact]
 	public void AMinigameCancelledByATapOutsideQuitsToTheLevelAndOneWonShowsTheRewardBeforeTheStageGoesOn()
 	{
-		ButtonManager button = PadlockLeftOnce(out Level lvl);
+		ButtonManager button = PadlockLeftOnce();
 		Game.Tap("CadenasInteraction");
 		Game.Tap(button.transform.position);
 		Assert.True(Scenes.RunUntil(() => GameObject.Find("/LevelCommon/IReward") != null), "no reward");
@@ -587,7 +586,7 @@ public class MinigameTests
 	[Fact]
 	public void WithoutAFadeMaterialAMinigameStillEndsAndTheStageGoesOnToItsReward()
 	{
-		ButtonManager button = PadlockLeftOnce(out Level lvl, false);
+		ButtonManager button = PadlockLeftOnce(false);
 		Game.Tap("CadenasInteraction");
 		Game.Tap(button.transform.position);
 		Game.Read("The box is open. One of these switches must bring the power back.");

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -72,10 +73,10 @@ public class ScreenTests
 	public void EntriesWithoutASavedKeyAreAlwaysListedAClueOfThemIsAnalysedAndAShortDescriptionIsShown()
 	{
 		string root = Game.CopyResources();
-		string xml = System.IO.Path.Combine(root, "Episode1/Standard/Tables/XML/Notepad.xml");
-		System.IO.File.WriteAllText(xml, System.IO.File.ReadAllText(xml).Replace(" savedKey=\"NPA_RAOUL\"", string.Empty).Replace(" savedKey=\"NPC_NEWSPAPER\"", string.Empty));
-		string txt = System.IO.Path.Combine(root, "Episode1/US/Tables/Dictionary/Notepad.txt");
-		System.IO.File.WriteAllText(txt, System.IO.File.ReadAllText(txt).Replace("NPA_RAOUL_DESC=He lives near the bridge.", "NPA_RAOUL_DESC=Near here"));
+		string xml = Path.Combine(root, "Episode1/Standard/Tables/XML/Notepad.xml");
+		File.WriteAllText(xml, File.ReadAllText(xml).Replace(" savedKey=\"NPA_RAOUL\"", string.Empty).Replace(" savedKey=\"NPC_NEWSPAPER\"", string.Empty));
+		string txt = Path.Combine(root, "Episode1/US/Tables/Dictionary/Notepad.txt");
+		File.WriteAllText(txt, File.ReadAllText(txt).Replace("NPA_RAOUL_DESC=He lives near the bridge.", "NPA_RAOUL_DESC=Near here"));
 		Game.Play(Stage_Raoul2_P2.NAME, (Notepad.SAVED_KEY, 1), ("TAB_CHARAC", 1));
 		Game.TapNotepad();
 		Assert.Contains("Raoul", GUI.Buttons.ConvertAll(b => b.Key));

@@ -623,13 +623,12 @@ public abstract class LevelBase : StateGraphMB
 			if(m_fadeLerpTime >= 0.0f)
 			{
 				m_fadeLerpTime = 1.0f;
-				if(m_cameraLevel.mMaterial != null)
-					m_cameraLevel.mMaterial.color = MG_FADE_START;
+				FadeRenderTexture(MG_FADE_START);
 				StopMG();
 			}
-			else if(m_cameraLevel.mMaterial != null)
+			else
 			{
-				m_cameraLevel.mMaterial.color = Color.Lerp(MG_FADE_END, MG_FADE_START, 1.0f + m_fadeLerpTime);
+				FadeRenderTexture(Color.Lerp(MG_FADE_END, MG_FADE_START, 1.0f + m_fadeLerpTime));
 			}
 		}
 		else if(m_miniGame.IsCancelled()) {

@@ -294,9 +294,9 @@ public class Notepad : MonoBehaviour
         if (ms_dirtyData)
         {
             leftTabScrollPosition = Vector2.zero;
-            if(selectedNode != null && selectedNode.Attributes["savedKey"] != null)
+            if(selectedNode != null)
             {
-                ObjectShown(selectedNode.Attributes["savedKey"].InnerText, m_toolbarStringsKeys[tabInt]);
+                ObjectShown(SavedKey(selectedNode), m_toolbarStringsKeys[tabInt]);
             }
             selectedNode = null;            
         }
@@ -346,7 +346,7 @@ public class Notepad : MonoBehaviour
                     Singleton<TextManager>.Instance.GetText(aNode.Attributes["name"].InnerText, dictionnary, basestr) :
                     string.Empty;
 
-                string savedKey = savedKeyAtt != null ? savedKeyAtt.InnerText : string.Empty;
+                string savedKey = SavedKey(aNode);
 
                 GUIStyle currentStyle = selected ? this.buttonListReadSelected : this.buttonListRead;
                 if (IsClueAnalysed(savedKey))
@@ -382,9 +382,9 @@ public class Notepad : MonoBehaviour
                     buttonText,
                     currentStyle, GUILayout.Width(buttonWidth)) && showContent && selectedNode != aNode)
                 {
-                    if(selectedNode != null && selectedNode.Attributes["savedKey"] != null)
+                    if(selectedNode != null)
                     {
-                        ObjectShown(selectedNode.Attributes["savedKey"].InnerText, m_toolbarStringsKeys[m_notepadTabInt]);
+                        ObjectShown(SavedKey(selectedNode), m_toolbarStringsKeys[m_notepadTabInt]);
                     }
                     selectedNode = aNode;
                 }
@@ -563,7 +563,7 @@ public class Notepad : MonoBehaviour
 
         string title = textMan.GetText(selectedNode.Attributes["name"].InnerText, dictionnary, basestr);
         string desc = textMan.GetText(selectedNode.InnerText, dictionnary, basestr);
-        string savedKey = selectedNode.Attributes["savedKey"] != null ? selectedNode.Attributes["savedKey"].InnerText : string.Empty;
+        string savedKey = SavedKey(selectedNode);
 
         this.ShowRighTabTitle(title);
         GUI.Label(rightSubtitle2Rect, desc, rightSubtitleStyle);
@@ -653,7 +653,7 @@ public class Notepad : MonoBehaviour
         this.ShowDashes();
         if (GUI.Button(this.analyseButtonRect, Singleton<TextManager>.Instance.GetText("ANALYSE", "Notepad", "Common"), this.analyseButtonStyle))
         {
-            string savedKey = selectedNode.Attributes["savedKey"] != null ? selectedNode.Attributes["savedKey"].InnerText : string.Empty;            
+            string savedKey = SavedKey(selectedNode);            
             ObjectShown(savedKey, m_toolbarStringsKeys[m_notepadTabInt]);
             Singleton<SaveManager>.Instance.SaveData(savedKey, 3, false);
         }
@@ -703,8 +703,8 @@ public class Notepad : MonoBehaviour
         if (tabInt != m_notepadTabInt)
         {
             leftTabScrollPosition = Vector2.zero;
-            if (selectedNode != null && selectedNode.Attributes["savedKey"] != null)
-                ObjectShown(selectedNode.Attributes["savedKey"].InnerText, m_toolbarStringsKeys[tabInt]);
+            if (selectedNode != null)
+                ObjectShown(SavedKey(selectedNode), m_toolbarStringsKeys[tabInt]);
             selectedNode = null;
         }
         this.currentGUIMethod = this.ShowNotepad;        
@@ -714,6 +714,13 @@ public class Notepad : MonoBehaviour
     {
         ms_dirtyData = true;
         this.currentGUIMethod = this.ShowButton;
+    }
+
+    // The key an entry is saved under; an entry without one, always listed, has the empty key (never saved as new)
+    static string SavedKey(XmlNode node)
+    {
+        XmlAttribute savedKeyAtt = node.Attributes["savedKey"];
+        return savedKeyAtt != null ? savedKeyAtt.InnerText : string.Empty;
     }
 
     static void ObjectShown(string saveKey, string catKey)
