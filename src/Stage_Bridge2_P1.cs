@@ -76,10 +76,10 @@ public class Stage_Bridge2_P1 : Stage_Bridge2 {
             m_Level.GoToEndOfAnimation("Echelle_On");
         }
         if (m_commonP1Delegate.m_bIsVigiramaOk && m_step < 3) {
-            WaitAndDo(1.0f, LaunchDialog6);
+            WaitAndDo(1.0f, LaunchRobertQGDialog);
         }
     }
-    private void LaunchDialog6() {
+    private void LaunchRobertQGDialog() {
         LaunchDialog("mgdRobertQG");
     }
     private void setActivationForStepState() {

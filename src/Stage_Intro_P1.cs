@@ -16,9 +16,9 @@ public class Stage_Intro_P1 : Stage {
         base.Play();
         Handheld.PlayFullScreenMovie("CUT_Bureau_" + Singleton<LangManager>.Instance.GetLang() + ".mp4", Color.black, FullScreenMovieControlMode.Hidden);
         m_Level.usrCamera.enabled = true;
-        WaitAndDo(0.2f, LaunchDialog0);
+        WaitAndDo(0.2f, LaunchIntroDialog);
     }
-    private void LaunchDialog0() {
+    private void LaunchIntroDialog() {
         LaunchDialog("cut_intro");
     }
     protected override void OnDialogEnd(string strDialog) {

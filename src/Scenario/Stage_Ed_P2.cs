@@ -70,14 +70,14 @@ public class Stage_Ed_P2 : Stage_Ed
             }
             else
             {
-                CheckEardSomeone();
+                CheckHeardSomeone();
             }
         }
 
         setActivationForStepState();
     }
 
-    private void CheckEardSomeone()
+    private void CheckHeardSomeone()
     {
         if ((m_step == 1) && (m_bIsClockSolved == true) && (m_bEdPictureOk == true) && (m_bTheresaPictureOk == true) && (m_bStandOk == true))
         {
@@ -172,7 +172,7 @@ public class Stage_Ed_P2 : Stage_Ed
         set
         {
             Singleton<SaveManager>.Instance.SaveData(Stage_Ed_P2.NAME + "Ed", (value == true) ? 1 : 0, true);
-            CheckEardSomeone();
+            CheckHeardSomeone();
         }
     }
 
@@ -188,7 +188,7 @@ public class Stage_Ed_P2 : Stage_Ed
         set
         {
             Singleton<SaveManager>.Instance.SaveData(Stage_Ed_P2.NAME + "Theresa", (value == true) ? 1 : 0, true);
-            CheckEardSomeone();
+            CheckHeardSomeone();
         }
     }
 
@@ -206,7 +206,7 @@ public class Stage_Ed_P2 : Stage_Ed
             if (value == true)
             {
                 Notepad.UnlockNote("NPN_STANDDEATH");
-                CheckEardSomeone();
+                CheckHeardSomeone();
             }
         }
     }
@@ -335,7 +335,7 @@ public class Stage_Ed_P2 : Stage_Ed
                 }
 
                 // When nothing happend
-                CheckEardSomeone();
+                CheckHeardSomeone();
                 break;
 
             case "mgdPrePostMgiClock":

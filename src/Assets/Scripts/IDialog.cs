@@ -84,7 +84,7 @@ public class IDialog : MonoBehaviour
         SWIPE_MIN_LENGTH = 64;
         if (Screen.dpi > 132)
         {
-            SWIPE_MIN_LENGTH = Mathf.FloorToInt((float)((float)SWIPE_MIN_LENGTH * (float)Screen.dpi / 132.0f));
+            SWIPE_MIN_LENGTH = Mathf.FloorToInt(SWIPE_MIN_LENGTH * Screen.dpi / 132.0f);
         }
 
         selectInteractiveCamera();

@@ -15,7 +15,7 @@ public class GameSession : StateGraph
 	protected State Unloading;
 	protected State PrepareToUnload;
 		
-	private Stage	m_iStage;
+	private Stage	m_Stage;
 	private bool	m_bChangeStage;
 	private string	m_nextStage;
 	private float	m_fStartTime;
@@ -112,8 +112,7 @@ public class GameSession : StateGraph
 	    System.Type type = m_lstStage[key];
 		
 		ConstructorInfo constructorInfo = type.GetConstructor(new System.Type[]{typeof(GameSession)});
-		object stage = constructorInfo.Invoke(new object[]{this});
-        m_iStage = (Stage)stage;
+		m_Stage = (Stage)constructorInfo.Invoke(new object[]{this});
 	}
 	
 	public void Launch(string strSave = "")
@@ -177,14 +176,14 @@ public class GameSession : StateGraph
 	private void StateLoadingStageBegin()
 	{
 		Singleton<SoundManager>.Instance.MuteAllImmediate(true);
-		m_iStage.Load();
+		m_Stage.Load();
 		m_fStartTime = Time.time;
 	}
 	
 	private void StateLoadingStageUpdate()
 	{
-		m_iStage.Update();
-		if(Time.time - m_fStartTime > 1.1f && m_iStage.IsLoaded())
+		m_Stage.Update();
+		if(Time.time - m_fStartTime > 1.1f && m_Stage.IsLoaded())
 			ChangeState(Playing);
 	}
 	
@@ -196,12 +195,12 @@ public class GameSession : StateGraph
 	
 	private void StatePlayingBegin()
 	{
-		m_iStage.Play();
+		m_Stage.Play();
 	}
 	
 	private void StatePlayingUpdate()
 	{
-		m_iStage.Update();
+		m_Stage.Update();
 	}
 	
 	private void StatePlayingEnd()
@@ -210,20 +209,20 @@ public class GameSession : StateGraph
 	
 	private void StatePlayingGUI()
 	{
-		m_iStage.OnGUI();
+		m_Stage.OnGUI();
 	}
 	
 	private void StateUnloadingStageBegin()
 	{
 		Singleton<LoadingManager>.Instance.Start(false);
-		m_iStage.Unload();
+		m_Stage.Unload();
 	}
 	
 	private void StateUnloadingStageUpdate()
 	{
-		m_iStage.Update();
+		m_Stage.Update();
 		
-		if(m_iStage.IsUnloaded())
+		if(m_Stage.IsUnloaded())
 		{
 			if (m_bChangeStage)
 			{

@@ -65,19 +65,19 @@ public class CircleTurnManager : AIsGoodManager {
 		if (m_bTouchActive) {
 			if (Input.GetMouseButtonDown(0)) {
 				m_soundAngleAdd = 0;
-				Vector3 cicleTransform = gameObject.transform.position;
-				m_goPosition = usrCamera.WorldToScreenPoint(cicleTransform);
+				Vector3 circlePosition = gameObject.transform.position;
+				m_goPosition = usrCamera.WorldToScreenPoint(circlePosition);
 				m_goPosition.z = 0;
 				m_touchPosition = Input.mousePosition;
 				m_touchVector = m_touchPosition - m_goPosition;
 				
 				float lenghtTouch = m_touchVector.magnitude;
 				
-				cicleTransform.y += minLenght;
-				float deltaMinLenght = Mathf.Abs(usrCamera.WorldToScreenPoint(cicleTransform).y - m_goPosition.y);
+				circlePosition.y += minLenght;
+				float deltaMinLenght = Mathf.Abs(usrCamera.WorldToScreenPoint(circlePosition).y - m_goPosition.y);
 				if (lenghtTouch > deltaMinLenght) {
-					cicleTransform.y += (maxLenght - minLenght);
-					float deltaMaxLenght = Mathf.Abs(usrCamera.WorldToScreenPoint(cicleTransform).y - m_goPosition.y);
+					circlePosition.y += (maxLenght - minLenght);
+					float deltaMaxLenght = Mathf.Abs(usrCamera.WorldToScreenPoint(circlePosition).y - m_goPosition.y);
 					if (lenghtTouch <= deltaMaxLenght) {
 						m_bTouching = true;
 					}

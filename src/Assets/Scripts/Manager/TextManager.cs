@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class TextManager : Singleton<TextManager>
 {
-	#region AVariable
+	#region Variables
 	
 #pragma warning disable 414 // The private field is assigned but its value is never used.
 

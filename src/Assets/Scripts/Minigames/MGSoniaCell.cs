@@ -62,8 +62,8 @@ public class MGSoniaCell : AnimatedMinigame
 			m_screenSeen |= (byte) value;
 			if (value == PhoneState.Menu)
 			{
-				byte value1 = (byte) (PhoneState.CallReceived | PhoneState.CallSended | PhoneState.SmsReceived | PhoneState.SmsSended);
-				m_bFinished = (m_screenSeen & value1) == value1;
+				byte callAndSmsScreens = (byte) (PhoneState.CallReceived | PhoneState.CallSended | PhoneState.SmsReceived | PhoneState.SmsSended);
+				m_bFinished = (m_screenSeen & callAndSmsScreens) == callAndSmsScreens;
 			}
 		}
 	}

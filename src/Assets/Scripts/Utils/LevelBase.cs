@@ -390,7 +390,7 @@ public abstract class LevelBase : StateGraphMB
 	void StatePlayUpdate()
 	{
 		if(!Red.gameRunning && animationsToPlayOnDebug.Count > 0){
-			string nextAnim = (string)animationsToPlayOnDebug.Dequeue();
+			string nextAnim = animationsToPlayOnDebug.Dequeue();
 			if(!animation.IsPlaying(nextAnim)) {
 				PlayAnimationState(nextAnim);
 			}

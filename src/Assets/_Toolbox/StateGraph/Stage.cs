@@ -284,8 +284,8 @@ public class Stage : StateGraph
 			{
 				if (SceneManager.Instance.IsLoading() == false && m_bSceneLoaded == false)
 				{
-					GameObject LevelHierarchCommon = GameObject.Find("LevelCommon");
-					foreach (Transform child in LevelHierarchCommon.transform)
+					GameObject levelCommon = GameObject.Find("LevelCommon");
+					foreach (Transform child in levelCommon.transform)
 					{
 					    child.gameObject.SetActive(false);
 					}

@@ -350,15 +350,15 @@ public class MGVigirama : AnimatedMinigame
 		int z = 0;		
 		foreach(Collider col in Cases)
 		{
-			m_Board.Add(new MG4Element(Bases, col, (int)z%(int)(m_iBoardSize) ,Mathf.FloorToInt(z/(float)m_iBoardSize)));
+			m_Board.Add(new MG4Element(Bases, col, z%m_iBoardSize ,Mathf.FloorToInt(z/(float)m_iBoardSize)));
 			z++;
 	
 		}
 		
 		for(int i = 0; i < lstLevel.Count; i++)
 		{
-			MG4Element p1 = m_Board[int.Parse(lstLevel[i].Attributes["startCaseXPos"].InnerText)+(int)m_iBoardSize * int.Parse(lstLevel[i].Attributes["startCaseYPos"].InnerText)];
-			MG4Element p2 = m_Board[int.Parse(lstLevel[i].Attributes["endCaseXPos"].InnerText)+(int)m_iBoardSize * int.Parse(lstLevel[i].Attributes["endCaseYPos"].InnerText)];
+			MG4Element p1 = m_Board[int.Parse(lstLevel[i].Attributes["startCaseXPos"].InnerText)+m_iBoardSize * int.Parse(lstLevel[i].Attributes["startCaseYPos"].InnerText)];
+			MG4Element p2 = m_Board[int.Parse(lstLevel[i].Attributes["endCaseXPos"].InnerText)+m_iBoardSize * int.Parse(lstLevel[i].Attributes["endCaseYPos"].InnerText)];
 			p1.Path = m_lstPath.Count+1;
 			p2.Path = m_lstPath.Count+1;
 			m_lstPath.Add(new MG4Path(GetColor(lstLevel[i].Attributes["name"].InnerText),p1,p2));

@@ -55,10 +55,10 @@ public class WheelManager : AIsGoodManager
 		}
 		for (int i = 0; i < count; i++)
 		{
-			float distaceAngla = Mathf.Min(Mathf.Abs(rot - availableRotations[i]), Mathf.Abs(rot - 360 - availableRotations[i]));
-			if (bestDistance > distaceAngla)
+			float distanceAngle = Mathf.Min(Mathf.Abs(rot - availableRotations[i]), Mathf.Abs(rot - 360 - availableRotations[i]));
+			if (bestDistance > distanceAngle)
 			{
-				bestDistance = distaceAngla;
+				bestDistance = distanceAngle;
 				currentIndex = i;
 			}
 		}

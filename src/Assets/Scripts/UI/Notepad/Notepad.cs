@@ -196,7 +196,7 @@ public class Notepad : MonoBehaviour
        
         m_rightDescRectFL = new Rect(rightDescRect);
         m_rightDescRectOL = new Rect(rightDescRect);
-        m_rightDescRectFL.height = (float)(rightDescStyle.fontSize * 2);
+        m_rightDescRectFL.height = rightDescStyle.fontSize * 2;
         m_rightDescRectOL.y +=  m_rightDescRectFL.height;
         m_rightDescRectOL.height -= m_rightDescRectFL.height;
         
@@ -450,7 +450,7 @@ public class Notepad : MonoBehaviour
         GUI.Label(contentRect, text.Substring(separatorIndex + 1), contentStyle);
     }
 
-    void ShowRighTabTitle(string title)
+    void ShowRightTabTitle(string title)
     {        
         string title2 = string.Empty;
 
@@ -504,7 +504,7 @@ public class Notepad : MonoBehaviour
 
             string title = textMan.GetText(selectedNode.Attributes["name"].InnerText, dictionnary, basestr);
             string desc = textMan.GetText(selectedNode.InnerText, dictionnary, basestr);
-            this.ShowRighTabTitle(title);
+            this.ShowRightTabTitle(title);
             this.ShowTextWithEmphasis(desc, m_rightDescRectFL, m_rightDescRectOL, rightDescStyle);                                  
         }
     }
@@ -565,7 +565,7 @@ public class Notepad : MonoBehaviour
         string desc = textMan.GetText(selectedNode.InnerText, dictionnary, basestr);
         string savedKey = SavedKey(selectedNode);
 
-        this.ShowRighTabTitle(title);
+        this.ShowRightTabTitle(title);
         GUI.Label(rightSubtitle2Rect, desc, rightSubtitleStyle);
 
         SaveManager saveMan = Singleton<SaveManager>.Instance;

@@ -5,9 +5,9 @@ using UnityEngine;
 
 public class Dialog : StateGraph
 {
-    private CallBack m_EndBallback;
-    private SuccessCallBack m_SuccedBallback;
-    private SuccessCallBack m_FailedBallback;
+    private CallBack m_EndCallback;
+    private SuccessCallBack m_SuccedCallback;
+    private SuccessCallBack m_FailedCallback;
     private CallBackCutscene m_MessageCallBack;
 
     private string m_strName;
@@ -58,11 +58,11 @@ public class Dialog : StateGraph
         get { return m_bInGame; }
     }
 
-    public void Play(CallBack callback, SuccessCallBack succedBallback, SuccessCallBack failedBallback)
+    public void Play(CallBack callback, SuccessCallBack succedCallback, SuccessCallBack failedCallback)
     {
-        m_EndBallback = callback;
-        m_SuccedBallback = succedBallback;
-        m_FailedBallback = failedBallback;
+        m_EndCallback = callback;
+        m_SuccedCallback = succedCallback;
+        m_FailedCallback = failedCallback;
         m_iCurrentStep = 0;
         m_nbFail = 0;
         if (m_bInGame)
@@ -75,10 +75,10 @@ public class Dialog : StateGraph
         }
     }
 
-    public void Play(CallBack callback, SuccessCallBack succedBallback, SuccessCallBack failedBallback, CallBackCutscene callbackCutscene)
+    public void Play(CallBack callback, SuccessCallBack succedCallback, SuccessCallBack failedCallback, CallBackCutscene callbackCutscene)
     {
         m_MessageCallBack = callbackCutscene;
-        Play(callback, succedBallback, failedBallback);
+        Play(callback, succedCallback, failedCallback);
     }
 
     public int GetNbFail()
@@ -232,7 +232,7 @@ public class Dialog : StateGraph
     }
     private void StateExtroEnd()
     {
-        m_EndBallback(m_strName);
+        m_EndCallback(m_strName);
     }
 
     private void StatePlayingBegin()
@@ -244,7 +244,7 @@ public class Dialog : StateGraph
 
     private void StatePlayingUpdate()
     {
-        DialogStep step = (DialogStep)m_lstStep[m_iCurrentStep];
+        DialogStep step = m_lstStep[m_iCurrentStep];
         step.Update();
         if (step.IsFinished())
         {
@@ -272,17 +272,17 @@ public class Dialog : StateGraph
             if (m_bInGame)
             {
                 StopState();
-                m_EndBallback(m_strName);
+                m_EndCallback(m_strName);
             }
             else
             {
-                if (iNext > 0 && m_SuccedBallback != null)
+                if (iNext > 0 && m_SuccedCallback != null)
                 {
-                    m_SuccedBallback(m_strName, m_nbFail);
+                    m_SuccedCallback(m_strName, m_nbFail);
                 }
-                if (iNext < 0 && m_FailedBallback != null)
+                if (iNext < 0 && m_FailedCallback != null)
                 {
-                    m_FailedBallback(m_strName, m_nbFail);
+                    m_FailedCallback(m_strName, m_nbFail);
                 }
                 if (iNext < 0 && m_iCurrentStep < m_lstStep.Count - 2 && NeedReward())
                 {

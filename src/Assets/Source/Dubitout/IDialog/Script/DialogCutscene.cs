@@ -25,10 +25,10 @@ public class DialogCutscene : DialogStep
     {
         DialogManager.Instance.GetDialogUI().Reset();
         m_bIsFinished = false;
-        CutsceneManager.Instance.PlayCutscene(m_strCutscene, new CallBack(OnCutceneEnd), cb, false);
+        CutsceneManager.Instance.PlayCutscene(m_strCutscene, new CallBack(OnCutsceneEnd), cb, false);
     }
 
-    private void OnCutceneEnd(string strCutscene)
+    private void OnCutsceneEnd(string strCutscene)
     {
         CutsceneManager.Instance.StopCutscene(strCutscene, false);
         m_bIsFinished = true;

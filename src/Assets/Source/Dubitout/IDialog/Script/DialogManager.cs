@@ -92,24 +92,24 @@ public class DialogManager : Singleton<DialogManager>
         return m_DialogUI;
     }
 
-    public void LaunchDialog(string strDialog, CallBack callback, SuccessCallBack succedBallback, SuccessCallBack failCallback)
+    public void LaunchDialog(string strDialog, CallBack callback, SuccessCallBack succedCallback, SuccessCallBack failCallback)
     {
         foreach (Dialog dialog in m_lstDialog)
         {
             if (dialog.Name == strDialog)
             {
-                dialog.Play(callback, succedBallback, failCallback);
+                dialog.Play(callback, succedCallback, failCallback);
                 return;
             }
         }
     }
-    public void LaunchDialog(string strDialog, CallBack callback, SuccessCallBack succedBallback, SuccessCallBack failCallback, CallBackCutscene cbMess)
+    public void LaunchDialog(string strDialog, CallBack callback, SuccessCallBack succedCallback, SuccessCallBack failCallback, CallBackCutscene cbMess)
     {
         foreach (Dialog dialog in m_lstDialog)
         {
             if (dialog.Name == strDialog)
             {
-                dialog.Play(callback, succedBallback, failCallback, cbMess);
+                dialog.Play(callback, succedCallback, failCallback, cbMess);
                 return;
             }
         }

@@ -43,8 +43,7 @@ public class DialogQCM : DialogStep
         {
             if (childNode.Name == "text")
             {
-                DialogTXT a_ftext = new DialogTXT(childNode, dialog);
-                choices.Add(a_ftext);
+                choices.Add(new DialogTXT(childNode, dialog));
             }
         }
     }

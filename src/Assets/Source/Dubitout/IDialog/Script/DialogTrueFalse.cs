@@ -19,8 +19,7 @@ public class DialogTrueFalse : DialogStep
 		{
 			if (childNode.Name == "text")
 			{
-					DialogTXT a_ftext = new DialogTXT(childNode, dialog);
-					questions.Add (a_ftext);
+					questions.Add(new DialogTXT(childNode, dialog));
 			}
 		}
                 

@@ -22,8 +22,8 @@ public class FontManager : Singleton<FontManager>
         foreach (string name in m_Fonts_Name)
         {
 
-            Font AssetBundleFont = Resources.Load("Common/Standard/Fonts/" + name) as Font;
-            m_Fonts.Add(AssetBundleFont.name, AssetBundleFont);
+            Font font = Resources.Load("Common/Standard/Fonts/" + name) as Font;
+            m_Fonts.Add(font.name, font);
 
         }
     }
