@@ -14,8 +14,6 @@ public class Credits : MonoBehaviour
 	private float m_fLastTime;
     public Level mLevel;
 
-    static Dictionary<string, int> dk;
-	
 	void Update () {
 		if ( Input.GetMouseButtonDown( 0 ) ) {
 			Stop();

@@ -53,8 +53,6 @@ public class HUD : StateGraphMB {
 	private Texture mTexBlack;
 	
 	private int m_iCurrentHelp = -1;
-	private static Dictionary<string, int> dl;
-	
 	public bool showNotepad = true;
 	
 	public HUD() {

@@ -452,7 +452,7 @@ public class Notepad : MonoBehaviour
 
     void ShowRightTabTitle(string title)
     {        
-        string title2 = string.Empty;
+        string subtitle = string.Empty;
 
         if (m_contentPicto != null)
         {
@@ -474,14 +474,14 @@ public class Notepad : MonoBehaviour
             for (int i = titleIndex; i < nbTitles; ++i)
             {
                 if (i > titleIndex)
-                    title2 += " ";
-                title2 += titles[i];
+                    subtitle += " ";
+                subtitle += titles[i];
             }
         }
         GUI.Label(rightTitleRect, title, rightTitleStyle);
 
-        if(title2.Length > 0)
-            GUI.Label(rightSubtitleRect, title2, rightSubtitleStyle);
+        if(subtitle.Length > 0)
+            GUI.Label(rightSubtitleRect, subtitle, rightSubtitleStyle);
     }
 
     void ShowDashes()
